@@ -1,0 +1,26 @@
+using Android.App;
+using Android.Content;
+using Android.Media;
+using Android.OS;
+using Android.Runtime;
+using Android.Support.V4.Content;
+using Android.Util;
+using VELTEZA;
+using VELTEZA.Interface;
+using VELTEZA.Models;
+using SQLite;
+
+namespace VELTEZA.Droid
+{
+    /// <summary>
+    /// These attributes register the class as an exported service for the instance-ID intent.
+    /// </summary>
+    [Service(Exported = true), IntentFilter(new[] { "com.google.firebase.INSTANCE_ID_EVENT" })]
+    
+    public class MyFirebaseIIDService
+    {
+        void SendRegistrationToServer(string token)
+        {
+        }
+    }
+}
