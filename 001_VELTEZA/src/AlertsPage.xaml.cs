@@ -1,4 +1,3 @@
-using Acr.UserDialogs;
 using Rg.Plugins.Popup.Extensions;
 using SQLite;
 using System;

@@ -1,8 +1,54 @@
 using System;
 using Xamarin.Forms;
+[assembly: Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 
 namespace VELTEZA
 {
+    /// <summary>
+    /// The app: the login page until a mobile number is verified, then the menu shell. Its statics
+    /// hold the screen size, the banner pop-up state, the language and the SMP client.
+    /// </summary>
+    public class App : Application
+    {
+        public static double width;
+        public static double height;
+        public static string closedPopup = "";
+        public static bool IsClosable;
+        public static string CultureCode = "";
+        public static SAPClientHelper SapClient = new SAPClientHelper();
+
+        public App()
+        {
+            SapClient.Create(ApplicationSettings.HOST, ApplicationSettings.Application, ApplicationSettings.SecurityProfile);
+            UserDetails user = SQLHelper.GetDetail();
+            if (user != null)
+            {
+                SAPClientHelper.Username = user.UserName;
+                SAPClientHelper.Password = user.Password;
+                SAPClientHelper.APPCID = user.APPCID;
+            }
+            IPreferences preferences = DependencyService.Get<IPreferences>();
+            if (preferences.GetOTPValidation() && preferences.GetAuthentication())
+            {
+                MainPage = new MasterDetails();
+            }
+            else
+            {
+                MainPage = new OtpPage();
+            }
+        }
+
+        protected override void OnSleep()
+        {
+            Strings.CurrentAppState = AppState.Background;
+        }
+
+        protected override void OnResume()
+        {
+            Strings.CurrentAppState = AppState.Foreground;
+        }
+    }
+
     /// <summary>
     /// Holds the app's shared session fields and its message and label texts. Each English text has
     /// a Hindi twin under the same name with "_Hin" added, so a new message needs both entries for

@@ -4,14 +4,8 @@ using SQLite;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CarouselView.FormsPlugin.Abstractions;
-using VELTEZA.Model;
-using VELTEZA.DataAccess;
-using Plugin.Connectivity;
-using VELTEZA.Model.Remote;
 using Newtonsoft.Json;
 using System.Net.Http;
-using VELTEZA.Model.RestClient;
 namespace VELTEZA
 {
     public partial class AppUpdate : ContentPage

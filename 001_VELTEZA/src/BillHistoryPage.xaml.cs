@@ -3,11 +3,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Clipboard.Abstractions;
-using NotificationModel;
 using System.Collections.Generic;
 using Plugin.Connectivity;
-using VELTEZA.CommanClasses;
 using Acr.UserDialogs;
 using SQLite;
 

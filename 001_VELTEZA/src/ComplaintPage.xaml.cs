@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using VELTEZA.View;
 using SQLite;
 using Acr.UserDialogs;
 using Newtonsoft.Json;

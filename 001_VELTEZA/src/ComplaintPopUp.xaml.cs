@@ -13,7 +13,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace VELTEZA
 {

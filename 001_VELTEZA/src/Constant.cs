@@ -19,6 +19,39 @@ namespace VELTEZA
     public enum PageEnum
     {
         Notification,
-        None
+        None,
+        Alert,
+        Blank
+    }
+    public enum Environments
+    {
+        Production,
+        Development
+    }
+    /// <summary>
+    /// Where the app is: closed, in the background, or in front of the user.
+    /// </summary>
+    public enum AppState
+    {
+        Close,
+        Background,
+        Foreground
+    }
+    public enum DeviceOrientations
+    {
+        Portrait,
+        Landscape
+    }
+    /// <summary>
+    /// The star rating of the feedback page, one value per star.
+    /// </summary>
+    public enum FeedbacResponse
+    {
+        None,
+        VeryBad,
+        Bad,
+        Ok,
+        Good,
+        amazing
     }
 }

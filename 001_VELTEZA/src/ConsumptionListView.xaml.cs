@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using SQLite;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
-using Plugin.Connectivity.Abstractions;
 
 namespace VELTEZA
 {

@@ -3,7 +3,6 @@ using Plugin.Connectivity;
 using Plugin.Geolocator;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using SQLite;
 using System;

@@ -5,7 +5,6 @@ namespace VELTEZA
     using System;
     using System.IO;
     using System.Linq;
-    using VELTEZA.ViewModel;
   
     using Xamarin.Forms;
 

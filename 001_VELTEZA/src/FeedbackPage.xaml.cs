@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 using Plugin.Connectivity;
 using Acr.UserDialogs;
 using SQLite;
-using Plugin.Media;
 
 namespace VELTEZA
 {

@@ -1,12 +1,4 @@
 using System;
-using VELTEZA.DataAccess;
-using VELTEZA.Model;
-using VELTEZA.Model.Remote;
-using CarouselView.FormsPlugin.Abstractions;
-using Acr.UserDialogs;
-using Plugin.Connectivity;
-using Rg.Plugins.Popup;
-using Rg.Plugins.Popup.Extensions;
 using SQLite;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

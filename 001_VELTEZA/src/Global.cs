@@ -1,14 +1,8 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Rg.Plugins.Popup.Enums;
 using Xamarin.Forms;
 using VELTEZA;
-using Rg.Plugins.Popup.Services;
-using Plugin.Settings;
-using Acr.UserDialogs;
-using FFImageLoading.Forms;
 using System.Net.Http;
-using Rg.Plugins.Popup.Animations.Base;
 
 namespace VELTEZA
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Plugin.Permissions;
-using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
 
 namespace VELTEZA

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
-using FFImageLoading.Forms;
 using System.IO;
 using Plugin.Geolocator;
 

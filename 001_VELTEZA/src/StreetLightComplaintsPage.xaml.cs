@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using System.IO;
 using System.Threading.Tasks;
-using ImageCircle.Forms.Plugin.Abstractions;
-using Plugin.Clipboard.Abstractions;
-using Plugin.Clipboard;
 using Acr.UserDialogs;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -15,7 +12,6 @@ using Plugin.Media.Abstractions;
 using SQLite;
 using Plugin.Connectivity;
 using Plugin.Geolocator;
-using Plugin.Geolocator.Abstractions;
 using System.Linq;
 
 namespace VELTEZA

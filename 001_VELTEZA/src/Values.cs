@@ -1,5 +1,4 @@
 using System;
-using VELTEZA.ViewModel;
 using Xamarin.Forms;
 
 namespace VELTEZA

@@ -1,9 +1,5 @@
 using System;
 using Xamarin.Forms;
-using CarouselView.FormsPlugin.Abstractions;
-using Plugin.Media.Abstractions;
-using Acr.UserDialogs;
-using Plugin.Media;
 namespace VELTEZA
 {
     //For Entry controls in screen which has different functionality.It has facility to provide icon at both sides

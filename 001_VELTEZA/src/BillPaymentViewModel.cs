@@ -3,10 +3,10 @@ using System.ComponentModel;
 
 namespace VELTEZA
 {
-    public class DemoViewModel : INotifyPropertyChanged
+    public class BillPaymentViewModel : INotifyPropertyChanged
     {
         List<CADetails> listBillPayment = new List<CADetails>();
-        public DemoViewModel()
+        public BillPaymentViewModel()
         {
         }
 

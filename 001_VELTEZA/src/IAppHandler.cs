@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace VELTEZA
+{
+    public interface IAppHandler
+    {
+        Task<bool> LaunchApp(string response);
+    }
+}

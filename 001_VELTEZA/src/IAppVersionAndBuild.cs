@@ -1,0 +1,8 @@
+namespace VELTEZA
+{
+    public interface IAppVersionAndBuild
+    {
+        string GetVersionNumber();
+        string GetBuildNumber();
+    }
+}

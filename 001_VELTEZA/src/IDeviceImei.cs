@@ -1,0 +1,7 @@
+namespace VELTEZA
+{
+    public interface IDeviceImei
+    {
+        string GetIMEI();
+    }
+}

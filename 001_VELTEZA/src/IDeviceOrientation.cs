@@ -1,0 +1,7 @@
+namespace VELTEZA
+{
+    public interface IDeviceOrientation
+    {
+        DeviceOrientations GetOrientation();
+    }
+}

@@ -1,0 +1,7 @@
+namespace VELTEZA
+{
+    public interface IDeviceSize
+    {
+        double height();
+    }
+}
