@@ -232,7 +232,7 @@ namespace VELTEZA
 
                         // Time is the value the resend handler compares against 15.
                         Time = mStopWatch.Elapsed.Minutes.ToString();
-                        if (labeltime.Text.Equals("15:00"))
+                        if (labeltime.Text.Equals("15:0"))
                         {
                             mStopWatch.Stop();
                         }
@@ -262,7 +262,7 @@ namespace VELTEZA
                     {
                         if (DashboardPage.Lang == "hi")
                         {
-                            await DisplayAlert("चेतावनी", "OTP सत्यापित कर रहा है ..", "ठीक है");
+                            await DisplayAlert("चेतावनी", Strings.OTPNotGenerated_Hin, "ठीक है");
                             return;
                         }
                         else
