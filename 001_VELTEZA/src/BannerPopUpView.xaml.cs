@@ -139,7 +139,7 @@ namespace VELTEZA
 
                 List<BannerPView> item1 = new List<BannerPView>();
 
-                if (bannersList != null && bannersList.@string != null || bannersList.@string.Count != 0)
+                if (bannersList != null && bannersList.@string != null && bannersList.@string.Count != 0)
                 {
                     foreach (var item in bannersList.@string)
                     {

@@ -162,13 +162,16 @@ namespace VELTEZA
                     var msg = values[4];
                     var hi_msg = values[5];
                     var URL = values[6];
+                    // The check runs from the constructor and from OnAppearing: only the first
+                    // reply opens the update page.
+                    bool alreadyBlocked = isBlocked;
 
                     DependencyService.Get<IPreferences>().SetIsAppUpgrade(true);
                     // isBlocked is read back from preferences, so it follows the stored flag. All
                     // the navigation handlers check it before opening any page.
                     isBlocked = DependencyService.Get<IPreferences>().GetIsAppUpgrade();
 
-                    if (isBlocked)
+                    if (isBlocked && !alreadyBlocked)
                     {
                         await Navigation.PushAsync(new AppUpdate(flag, appName, versionString, msg, hi_msg, URL));
                     }
