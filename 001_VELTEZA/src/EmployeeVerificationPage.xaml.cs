@@ -361,8 +361,9 @@ namespace VELTEZA
                     UserDialogs.Instance.ShowLoading("Please Wait..");
                 }
                 // Runs with the ID still in the entry, since the caller clears it only after this
-                // call starts.
-                string resp = await WebServices.GetEmpImage(this.entryEmpId.Text);
+                // call starts; it is kept for the "Already Fetched" check.
+                string empId = this.entryEmpId.Text;
+                string resp = await WebServices.GetEmpImage(empId);
                 UserDialogs.Instance.HideLoading();
                 // An empty reply leaves the placeholder image and does not update empNu.
                 if (!string.IsNullOrEmpty(resp))
@@ -381,8 +382,7 @@ namespace VELTEZA
                     // The byte array is captured, so a fresh stream is made each time the image
                     // source is loaded.
                     imgEMP.Source = ImageSource.FromStream(() => new MemoryStream(ImageFotoBase64));
-                    // Runs after the await, when the caller has already cleared the entry.
-                    empNu = this.entryEmpId.Text;
+                    empNu = empId;
                 }
           
           

@@ -80,9 +80,8 @@ namespace VELTEZA
 
         async void AddEditEmailTap_Tapped(object sender, EventArgs e)
         {
-            // The Hindi prompt appears only when the text contains "no outage"; any other text
-            // brings up the English prompt, so the language choice here also depends on the outage
-            // text.
+            // The complaint is offered only when the text contains "no outage", in Hindi or
+            // English as the app's language.
             if (lblOutageInfo.Text.ToLower().Contains("no outage"))
             {
                 if (DashboardPage.Lang == "hi")
@@ -100,19 +99,19 @@ namespace VELTEZA
                         }
                     }
                 }
-            }
-            else
-            {
-                if (await DisplayAlert("Alert!", "Do you still want to create a complaint", "Yes", "No") == true)
+                else
                 {
-                    Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait..");
-                    string MobileNo = DependencyService.Get<IPreferences>().GetMobileNo();
-                    string res = await WebServices.NoSupply(Convert.ToString(edtCANumber.Text), MobileNo);
-                    Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                    if (!string.IsNullOrEmpty(res))
+                    if (await DisplayAlert("Alert!", "Do you still want to create a complaint", "Yes", "No") == true)
                     {
-                        string res2 = res;
-                        await DisplayAlert("Alert!", res2, "OK");
+                        Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait..");
+                        string MobileNo = DependencyService.Get<IPreferences>().GetMobileNo();
+                        string res = await WebServices.NoSupply(Convert.ToString(edtCANumber.Text), MobileNo);
+                        Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                        if (!string.IsNullOrEmpty(res))
+                        {
+                            string res2 = res;
+                            await DisplayAlert("Alert!", res2, "OK");
+                        }
                     }
                 }
             }
