@@ -1083,8 +1083,7 @@ namespace VELTEZA
                     obj.CANumber = ca;
                     obj.MeterDetails = new System.Collections.Generic.List<SMeterDetails>();
                     // Every '#' row needs at least three fields or the catch returns false. The
-                    // tuple is true whenever the reply is non-null, even if no meter rows were
-                    // parsed.
+                    // tuple is true only when at least one meter row was parsed.
                     foreach (var res in result.@string)
                     {
                         if (res.Contains("#"))
@@ -1096,7 +1095,7 @@ namespace VELTEZA
                             }
                         }
                     }
-                    if (obj != null)
+                    if (obj.MeterDetails.Count > 0)
                     {
                         return new Tuple<bool, ClsSmartMeter>(true, obj);
                     }

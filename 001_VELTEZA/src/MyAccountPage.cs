@@ -374,7 +374,7 @@ namespace VELTEZA
                             }
                         }
                     }
-                    if (Response != null)
+                    if (Response.MeterDetails.Count > 0)
                     {
                         return new Tuple<bool, ClsSmartMeter>(true, Response);
                     }

@@ -588,9 +588,8 @@ namespace VELTEZA
                 {
                     sValue = "";
                 }
-                // This is the free-text description the server receives. There is no colon after
-                // "Name", so the name follows that key directly.
-                var discription = string.Format("CANumber:{0},Name{1},Remarks:{2},poleNo:{3}", consumerNo, CAName, edtRemark.Text, sValue);
+                // This is the free-text description the server receives.
+                var discription = string.Format("CANumber:{0},Name:{1},Remarks:{2},poleNo:{3}", consumerNo, CAName, edtRemark.Text, sValue);
 
                 var mobileNo = string.Empty;
                 if (!string.IsNullOrEmpty(DependencyService.Get<IPreferences>().GetMobileNo()))
@@ -627,7 +626,6 @@ namespace VELTEZA
                     }
                     // The pickers and the remark are not cleared, so the same pole and landmark
                     // stay selected for another submit.
-                    img1.IsVisible = false;
                     gridImg1.IsVisible = false;
                     resizedPhoto = null;
                     imgCount = 0;
@@ -646,7 +644,7 @@ namespace VELTEZA
             }
             catch (Exception)
             {
-
+                UserDialogs.Instance.HideLoading();
             }
         }
         /// <summary>
