@@ -122,7 +122,7 @@ namespace VELTEZA
 
        
         /// <summary>
-        /// Both branches add the same thirteen items in the same order, so any code that maps a
+        /// Both branches add the same fourteen items in the same order, so any code that maps a
         /// selected index to a page works in either language. Keep the two lists aligned when
         /// adding or removing entries.
         /// </summary>
@@ -142,6 +142,7 @@ namespace VELTEZA
                 list.Add(new ClsMenu() { Icon = "ntfcn_req.png", Title = "अधिसूचना का अनुरोध स्थिति" }); 
                 list.Add(new ClsMenu() { Icon = "theft_cmplnt.png", Title = "चोरी की शिकायत" }); 
                 list.Add(new ClsMenu() { Icon = "myprfl.png", Title = "मेरी प्रोफाइल" });
+                list.Add(new ClsMenu() { Icon = "myprfl.png", Title = "मेरा खाता" });
                 // The leading spaces in this title and the next are part of the displayed text and
                 // move those two entries to the right.
                 list.Add(new ClsMenu() { Icon = "ConservationIcon.png", Title = "  ऊर्जा संरक्षण टिप्स" });
@@ -160,6 +161,7 @@ namespace VELTEZA
                 list.Add(new ClsMenu() { Icon = "ntfcn_req.png", Title = "Notification Request Status" }); 
                 list.Add(new ClsMenu() { Icon = "theft_cmplnt.png", Title = "Theft Complaint" });
                 list.Add(new ClsMenu() { Icon = "myprfl.png", Title = "My Profile" }); 
+                list.Add(new ClsMenu() { Icon = "myprfl.png", Title = "My Account" });
                 // These two titles keep the same leading spaces as the Hindi list.
                 list.Add(new ClsMenu() { Icon = "ConservationIcon.png", Title = "  Energy Conservation Tips" });
                 list.Add(new ClsMenu() { Icon = "UploadDificit.png", Title = "  Upload Deficit Documents" });

@@ -251,6 +251,11 @@ namespace VELTEZA
                         NavigateDetailPage(new FeedbackPage());
                         Strings.BackPage = "";
                     }
+                    else if (selected.Title.Equals("My Account") || selected.Title.Equals("मेरा खाता"))
+                    {
+                        NavigateDetailPage(new MyAccountPage());
+                        Strings.BackPage = "";
+                    }
                     else if (selected.Title.Equals("Contact Us"))
                     {
                         NavigateDetailPage(new ContactUsPage());
