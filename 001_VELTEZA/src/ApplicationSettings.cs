@@ -10,7 +10,7 @@ namespace VELTEZA
     public static class ApplicationSettings
     {
 
-        static string PRODUCTION_HOST = "https://smp.consumer-portal.example";
+        public static string PRODUCTION_HOST = "https://smp.consumer-portal.example";
 
         static string PRODUCTION_APP = "com.consumerapp";
         static string PRODUCTION_PROFILE = "SAPAuth";

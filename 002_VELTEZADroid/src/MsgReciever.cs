@@ -12,9 +12,7 @@ using Xamarin.Forms;
 using VELTEZA.Droid;
 using Android.Media;
 using VELTEZA;
-using VELTEZA.Models;
 using SQLite;
-using VELTEZA.Interface;
 
 namespace VELTEZA.Droid
 {

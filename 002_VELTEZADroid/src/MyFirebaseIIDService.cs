@@ -6,8 +6,6 @@ using Android.Runtime;
 using Android.Support.V4.Content;
 using Android.Util;
 using VELTEZA;
-using VELTEZA.Interface;
-using VELTEZA.Models;
 using SQLite;
 
 namespace VELTEZA.Droid

@@ -4,6 +4,7 @@ using VELTEZA;
 using VELTEZA.Droid;
 using Uri = Android.Net.Uri;
 
+[assembly: Xamarin.Forms.Dependency(typeof(OpenAppAndroid))]
 namespace VELTEZA.Droid
 {
 public class OpenAppAndroid:IAppHandler

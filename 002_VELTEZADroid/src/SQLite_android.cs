@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using VELTEZA.Droid;
 using System.Linq;
 using VELTEZA;
-using VELTEZA.Models;
 
 [assembly: Xamarin.Forms.Dependency(typeof(SQLite_android))]
 

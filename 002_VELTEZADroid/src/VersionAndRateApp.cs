@@ -5,7 +5,6 @@ using Android.Content.PM;
 using Android.Telephony;
 using Xamarin.Forms;
 using Android.Net;
-using VELTEZA.Models;
 
 [assembly: Dependency(typeof(VersionAndRateApp))]
 namespace VELTEZA.Droid

@@ -5,7 +5,7 @@ using Android.Widget;
 using Android.Content;
 using VELTEZA.Droid;
 using Android.Graphics;
-[assembly: ExportRenderer(typeof(XDatePicker), typeof(XDatePickerRendrer))]
+[assembly: ExportRenderer(typeof(VELTEZA.XDatePicker), typeof(XDatePickerRendrer))]
 namespace VELTEZA.Droid
 {
     /// <summary>
@@ -14,7 +14,7 @@ namespace VELTEZA.Droid
     /// </summary>
     public class XDatePickerRendrer : DatePickerRenderer
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<DatePicker> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.DatePicker> e)
         {
             base.OnElementChanged(e);
             XDatePicker element = (XDatePicker)Element;

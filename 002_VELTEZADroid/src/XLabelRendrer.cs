@@ -6,7 +6,7 @@ using Android.Graphics.Drawables;
 using VELTEZA.Droid;
 using Android.Graphics;
 
-[assembly: ExportRenderer(typeof(XLabel), typeof(XLabelRendrer))]
+[assembly: ExportRenderer(typeof(VELTEZA.XLabel), typeof(XLabelRendrer))]
 namespace VELTEZA.Droid
 {
     /// <summary>

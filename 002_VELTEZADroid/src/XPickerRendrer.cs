@@ -6,7 +6,7 @@ using Android.Content;
 using VELTEZA.Droid;
 using Android.Graphics;
 using ComponentPicker = Xamarin.Forms.Picker;
-[assembly: ExportRenderer(typeof(XPicker), typeof(XPickerRendrer))]
+[assembly: ExportRenderer(typeof(VELTEZA.XPicker), typeof(XPickerRendrer))]
 namespace VELTEZA.Droid
 {
     /// <summary>

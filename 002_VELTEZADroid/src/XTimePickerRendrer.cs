@@ -9,7 +9,7 @@ using Android.Graphics;
 using Android.Util;
 using VELTEZA.Droid;
  
-[assembly: ExportRenderer(typeof(XTimePicker), typeof(XTimePickerRendrer))]
+[assembly: ExportRenderer(typeof(VELTEZA.XTimePicker), typeof(XTimePickerRendrer))]
 namespace VELTEZA.Droid
 {
     /// <summary>

@@ -61,6 +61,12 @@ namespace Rg.Plugins.Popup.Services
 
         public Task PushAsync(PopupPage page, bool animate = true)
         {
+            if (Application.Current?.MainPage == null)
+            {
+                // A popup may be pushed while the app builds its first page: it shows once that page is up.
+                Device.BeginInvokeOnMainThread(() => PushAsync(page, animate));
+                return Task.CompletedTask;
+            }
             return Application.Current.MainPage.Navigation.PushModalAsync(page, false);
         }
 
