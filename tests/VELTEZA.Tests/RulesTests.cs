@@ -10,7 +10,6 @@ namespace VELTEZA.Tests
             var db = Headless.Init();
             lock (db)
             {
-                db.CreateTable<ClsOutstanding>();
                 db.DeleteAll<ClsOutstanding>();
                 db.Insert(new ClsOutstanding { CAnumber = "060000000038", BillMonth = "Dec-2026", PaybleAmount = "2296.00", DueDate = dueDate });
                 var vm = new CommonViewModelForOutStanding();
