@@ -979,10 +979,8 @@ namespace VELTEZA
             App.CultureCode = "hi";
             Lang = "hi";
             MasterDetails masterDetail = new MasterDetails();
-            // The new root page is inserted beneath this one before the pop, so the stack is never
-            // empty and the pages are rebuilt in the new locale.
-            Navigation.InsertPageBefore(masterDetail, this);
-            Navigation.PopAsync();
+            // The shell is replaced by a new one, so every page is rebuilt in the new locale.
+            Application.Current.MainPage = masterDetail;
         }
 
         private void EngLang_Clicked(object sender, EventArgs e)
@@ -993,8 +991,7 @@ namespace VELTEZA
             Lang = "en";
 
             MasterDetails masterDetail = new MasterDetails();
-            Navigation.InsertPageBefore(masterDetail, this);
-            Navigation.PopAsync();
+            Application.Current.MainPage = masterDetail;
         }
 
         async void StreetLightCom_Clicked(object sender, EventArgs e)

@@ -299,7 +299,9 @@ namespace TextPhone
             }
             flyout.IsPresented = true;
             var list = FindList(flyout.Flyout);
-            return list == null ? "the side menu has no list" : TapRow(list, title);
+            string missing = list == null ? "the side menu has no list" : TapRow(list, title);
+            // Not a row of the menu's list (e.g. its Sync row): any item of the menu by name or text.
+            return missing == null ? null : Tap(title) == null ? null : missing;
         }
 
         static ListView FindList(Element element)
