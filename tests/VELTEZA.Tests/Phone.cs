@@ -18,14 +18,26 @@ namespace VELTEZA.Tests
         readonly StringBuilder output = new StringBuilder();
         public string Url { get; }
 
-        public Portal()
+        public Portal() : this(null)
         {
+        }
+
+        /// <summary>A server whose data file is the shipped one changed by `edit` (e.g. a newer app version).</summary>
+        public Portal(Func<string, string> edit)
+        {
+            string arguments = "";
+            if (edit != null)
+            {
+                string file = Path.Combine(Phone.NewData(), "data.json");
+                File.WriteAllText(file, edit(File.ReadAllText(Path.Combine(Paths.Root, "stubs/ConsumerPortal/data.json"))));
+                arguments = " --data \"" + file + "\"";
+            }
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             Url = "http://127.0.0.1:" + port;
-            process = Start(Paths.Build("stubs/ConsumerPortal", "ConsumerPortal.dll"), "--urls " + Url);
+            process = Start(Paths.Build("stubs/ConsumerPortal", "ConsumerPortal.dll"), "--urls " + Url + arguments);
             process.OutputDataReceived += (s, e) => { lock (output) { output.AppendLine(e.Data); } };
             process.BeginOutputReadLine();
             for (int i = 0; i < 200 && !Output.Contains("Now listening"); i++)
@@ -97,6 +109,32 @@ namespace VELTEZA.Tests
             string dir = Path.Combine(Path.GetTempPath(), "velteza-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        static readonly System.Collections.Generic.Dictionary<string, string> loggedIn = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>
+        /// A copy of a phone on which the mobile number logged in by OTP (once per test run and server),
+        /// so the next start opens the dashboard with the number's CAs, under the day's pop-up banner
+        /// (`tap btnClosePopUp` closes it).
+        /// </summary>
+        public static string LoggedIn(Portal portal, string mobile = Mobile)
+        {
+            string key = portal.Url + mobile;
+            if (!loggedIn.ContainsKey(key))
+            {
+                string first = NewData();
+                Login(portal, first, mobile);
+                loggedIn[key] = first;
+            }
+            string data = NewData();
+            foreach (var file in Directory.GetFiles(loggedIn[key], "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(data, Path.GetRelativePath(loggedIn[key], file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            return data;
         }
 
         /// <summary>Starts the device on the data folder, types the commands, and returns the screens.</summary>
