@@ -23,7 +23,12 @@ namespace VELTEZA.Tests
         }
 
         /// <summary>A server whose data file is the shipped one changed by `edit` (e.g. a newer app version).</summary>
-        public Portal(Func<string, string> edit)
+        public static Portal Edited(Func<string, string> edit)
+        {
+            return new Portal(edit);
+        }
+
+        Portal(Func<string, string> edit)
         {
             string arguments = "";
             if (edit != null)
