@@ -38,6 +38,11 @@ namespace VELTEZA
             }
         }
 
+        protected override void OnStart()
+        {
+            Strings.CurrentAppState = AppState.Foreground;
+        }
+
         protected override void OnSleep()
         {
             Strings.CurrentAppState = AppState.Background;
