@@ -1,6 +1,7 @@
 // Stand-in of Xamarin.Forms.Platform.Android: Forms.Init (which installs a headless Forms platform on
 // the phone's main looper), FormsAppCompatActivity.LoadApplication, [ExportRenderer], the renderer base
-// classes (compiled, never created: nothing is drawn) and ResourceManager.GetDrawable.
+// classes (compiled, never created: nothing is drawn), the web views' page loads and history
+// (HeadlessWebView) and ResourceManager.GetDrawable.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -211,6 +213,23 @@ namespace Xamarin.Forms
                 {
                     page.SendAppearing();
                 }
+                if (page is ContentPage)
+                {
+                    ShowWebViews(page);
+                }
+            }
+        }
+
+        /// <summary>Each web view on a page on screen gets its headless web view, once.</summary>
+        static void ShowWebViews(Element element)
+        {
+            if (element is WebView web)
+            {
+                HeadlessWebView.Of(web);
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                ShowWebViews(child);
             }
         }
 
@@ -257,6 +276,78 @@ namespace Xamarin.Forms
             {
                 AddShown(multi.CurrentPage, shown);
             }
+        }
+    }
+
+    /// <summary>
+    /// What the WebView renderer does, without drawing the page: loading the view's URL source, or a
+    /// link the person follows, raises Navigating (a cancel stops it), then makes that URL the source
+    /// and raises Navigated; GoBack steps back through the pages loaded, and CanGoBack tells whether
+    /// there is one.
+    /// </summary>
+    public class HeadlessWebView
+    {
+        static readonly ConditionalWeakTable<WebView, HeadlessWebView> views = new ConditionalWeakTable<WebView, HeadlessWebView>();
+        readonly WebView element;
+        readonly List<string> history = new List<string>();
+        bool loading;
+
+        public static HeadlessWebView Of(WebView element)
+        {
+            return views.GetValue(element, e => new HeadlessWebView(e));
+        }
+
+        HeadlessWebView(WebView element)
+        {
+            this.element = element;
+            element.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == WebView.SourceProperty.PropertyName && !loading)
+                {
+                    Load();
+                }
+            };
+            element.GoBackRequested += (s, e) =>
+            {
+                if (history.Count > 1)
+                {
+                    Open(history[history.Count - 2], WebNavigationEvent.Back);
+                }
+            };
+            Load();
+        }
+
+        void Load()
+        {
+            if (element.Source is UrlWebViewSource source && !string.IsNullOrEmpty(source.Url))
+            {
+                Open(source.Url, WebNavigationEvent.NewPage);
+            }
+        }
+
+        /// <summary>Loads the page at the URL: a new page (a link followed) or the one before it (Back).</summary>
+        public void Open(string url, WebNavigationEvent kind)
+        {
+            var source = new UrlWebViewSource { Url = url };
+            var navigating = new WebNavigatingEventArgs(kind, source, url);
+            element.SendNavigating(navigating);
+            if (navigating.Cancel)
+            {
+                return;
+            }
+            if (kind == WebNavigationEvent.Back)
+            {
+                history.RemoveAt(history.Count - 1);
+            }
+            else
+            {
+                history.Add(url);
+            }
+            loading = true;
+            ((IElementController)element).SetValueFromRenderer(WebView.SourceProperty, source);
+            loading = false;
+            ((IWebViewController)element).CanGoBack = history.Count > 1;
+            element.SendNavigated(new WebNavigatedEventArgs(kind, source, url, WebNavigationResult.Success));
         }
     }
 

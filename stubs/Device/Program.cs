@@ -11,6 +11,7 @@ using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.StandIn;
+using Plugin.Connectivity;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Media;
@@ -21,7 +22,7 @@ namespace TextPhone
 {
     static class Program
     {
-        const string Help = "commands: tap NAME|TEXT, type NAME TEXT, pick NAME ITEM, row NAME INDEX|TEXT, menu TITLE, back, answer BUTTON, photo FILE, gps LAT LNG, push TITLE BODY, open-notification, wait MS, quit";
+        const string Help = "commands: tap NAME|TEXT, type NAME TEXT, pick NAME ITEM, row NAME INDEX|TEXT, menu TITLE, back, answer BUTTON, link URL, photo FILE, gps LAT LNG, network on|off, push TITLE BODY, open-notification, wait MS, quit";
         static MainLoop loop;
         static Assembly head;
 
@@ -146,6 +147,8 @@ namespace TextPhone
                     return null;
                 case "answer":
                     return loop.Invoke(() => Answer(rest));
+                case "link":
+                    return loop.Invoke(() => Link(rest));
                 case "photo":
                     CrossMedia.Current.NextPhoto = Path.GetFullPath(rest);
                     return File.Exists(rest) ? null : "no such file: " + rest;
@@ -155,6 +158,13 @@ namespace TextPhone
                         return "gps LAT LNG, e.g. gps 28.61 77.20";
                     }
                     CrossGeolocator.Current.DevicePosition = new Position(latitude, longitude);
+                    return null;
+                case "network":
+                    if (rest != "on" && rest != "off")
+                    {
+                        return "network on|off";
+                    }
+                    CrossConnectivity.Current.NetworkOn = rest == "on";
                     return null;
                 case "push":
                     return loop.Invoke(() => Push(rest));
@@ -355,6 +365,22 @@ namespace TextPhone
                     return null;
             }
             return "no alert is open";
+        }
+
+        /// <summary>A tap on a link of the web page on screen: its web view opens the URL.</summary>
+        static string Link(string url)
+        {
+            if (!(Phone.Top is Xamarin.Forms.Platform.Android.FormsAppCompatActivity) || Phone.External != null || Xamarin.Forms.Application.Current?.MainPage == null)
+            {
+                return "there is no web page on screen";
+            }
+            var web = Screen.Layers().Last().Select(i => i.Element).OfType<WebView>().LastOrDefault();
+            if (web == null)
+            {
+                return "there is no web page on screen";
+            }
+            HeadlessWebView.Of(web).Open(url, WebNavigationEvent.NewPage);
+            return null;
         }
 
         /// <summary>A push message arrives: the head's c2dm RECEIVE receiver gets it, as Firebase would deliver it.</summary>

@@ -1,4 +1,5 @@
-// Stand-in of the Plugin.Connectivity plug-in (no registry serves it here): the machine's network state.
+// Stand-in of the Plugin.Connectivity plug-in (no registry serves it here): the machine's network state,
+// unless the device's `network off` has switched the phone's network off.
 using System.Linq;
 using System.Net.NetworkInformation;
 
@@ -8,9 +9,12 @@ namespace Plugin.Connectivity
     {
         public static CrossConnectivity Current { get; } = new CrossConnectivity();
 
+        /// <summary>The phone's network switch (the device's `network on|off`); on unless switched off.</summary>
+        public bool NetworkOn { get; set; } = true;
+
         public bool IsConnected
         {
-            get { return NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up); }
+            get { return NetworkOn && NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up); }
         }
     }
 }
