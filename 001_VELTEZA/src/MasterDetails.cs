@@ -232,7 +232,7 @@ namespace VELTEZA
                                 return;
                             }
 
-                            ChangeDetail(new WebViewPage("https://www.citygrid.example/videoalbum/198/media/video-radio-clips"));
+                            ChangeDetail(new WebViewPage(URLS.VideoMedia));
                             Strings.BackPage = "";
 
                         }
