@@ -14,10 +14,10 @@ namespace VELTEZA
 	public partial class FeedbackPage : ContentPage
 	{
 		/// <summary>
-		/// Static, so the rating outlives this page instance. Only the star taps and ClearFields
-		/// change it, and validation treats None as "no rating given".
+		/// Per page, like Feedback, so a new page starts with no rating. Only the star taps and
+		/// ClearFields change it, and validation treats None as "no rating given".
 		/// </summary>
-		public static FeedbacResponse CurrentResponse = FeedbacResponse.None;
+		public FeedbacResponse CurrentResponse = FeedbacResponse.None;
 		SQLiteConnection dbconn;
 		/// <summary>
 		/// Text label for the chosen star. It stays empty until a star is tapped, and it is sent
