@@ -336,8 +336,8 @@ namespace VELTEZA
         }
 
         /// <summary>
-        /// Returns true whenever the service gives a non-null reply, even if no meter entries were
-        /// parsed. Entries without '#' are skipped. An entry with fewer than three '#' parts
+        /// Returns true only when at least one meter entry was parsed from the reply. Entries
+        /// without '#' are skipped. An entry with fewer than three '#' parts
         /// throws, and the catch returns false. For example, "A#B#C" becomes SMNumber A, SMname B,
         /// Status C.
         /// </summary>

@@ -547,7 +547,7 @@ namespace VELTEZA
                     UserDialogs.Instance.ShowLoading("Please Wait..");
                 }
                 // This is a fresh fix taken at submit time with a 10 second timeout. A timeout
-                // throws into the outer catch, which does not hide the loading dialog.
+                // throws into the outer catch, which hides the loading dialog.
                 var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10));
                 if (position != null)
                 {
