@@ -377,6 +377,7 @@ namespace ConsumerPortal
                 var ca = Regex.Match(description, @"CANumber:(\d*)").Groups[1].Value;
                 var url = image == "" ? "" : r.P.StoreImage(image, "streetlight" + mobile, r.BaseUrl) ?? "";
                 var no = r.P.AddNotification(ca, mobile, "StreetLight", "Street Light", poleType, description, url);
+                Console.WriteLine($"Street light notification {no}: {description}");
                 return Text("Street light complaint registered. Notification No: " + no);
             },
             ["Reading_Image"] = r =>

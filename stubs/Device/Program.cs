@@ -21,7 +21,7 @@ namespace TextPhone
 {
     static class Program
     {
-        const string Help = "commands: tap NAME|TEXT, type NAME TEXT, pick NAME ITEM, row NAME INDEX|TEXT, menu TITLE, back, answer BUTTON, photo FILE, gps LAT LNG, push TITLE BODY, open-notification, wait MS, quit";
+        const string Help = "commands: tap NAME|TEXT, type NAME TEXT, pick NAME ITEM, row NAME INDEX|TEXT, menu TITLE, back, answer BUTTON, photo FILE, gps LAT LNG|nofix, push TITLE BODY, open-notification, wait MS, quit";
         static MainLoop loop;
         static Assembly head;
 
@@ -150,10 +150,16 @@ namespace TextPhone
                     CrossMedia.Current.NextPhoto = Path.GetFullPath(rest);
                     return File.Exists(rest) ? null : "no such file: " + rest;
                 case "gps":
+                    if (rest == "nofix")
+                    {
+                        CrossGeolocator.Current.NoFix = true;
+                        return null;
+                    }
                     if (!double.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out double latitude) || !double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double longitude))
                     {
                         return "gps LAT LNG, e.g. gps 28.61 77.20";
                     }
+                    CrossGeolocator.Current.NoFix = false;
                     CrossGeolocator.Current.DevicePosition = new Position(latitude, longitude);
                     return null;
                 case "push":

@@ -206,6 +206,8 @@ namespace TextPhone
                     return "carousel" + name + ": item " + (carousel.Position + 1) + " of " + (carousel.ItemsSource?.Cast<object>().Count() ?? 0);
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && (item.Name != null || view is Image):
                     return (view is Image image ? "image" + name + " (" + (image.Source as FileImageSource)?.File + ")" : "area" + name) + Flags(view);
+                case Image picture when item.Name != null && picture.Source != null:
+                    return "image" + name + " (" + ((picture.Source as FileImageSource)?.File ?? "picture") + ")";
             }
             return null;
         }

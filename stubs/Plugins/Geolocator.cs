@@ -1,5 +1,6 @@
 // Stand-in of the Plugin.Geolocator plug-in (no registry serves it here): the device's position (its
-// `gps LAT LNG` command); without one, location is off and a request times out.
+// `gps LAT LNG` command); without one, location is off and a request times out. After `gps nofix`
+// location is on but no fix comes, so a request times out too.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,11 +30,14 @@ namespace Plugin.Geolocator
         /// <summary>The device's position, null while it has none.</summary>
         public Position DevicePosition { get; set; }
 
-        public bool IsGeolocationEnabled => DevicePosition != null;
+        /// <summary>Location is on but no fix comes (indoors, say).</summary>
+        public bool NoFix { get; set; }
+
+        public bool IsGeolocationEnabled => DevicePosition != null || NoFix;
 
         public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null)
         {
-            var position = DevicePosition;
+            var position = NoFix ? null : DevicePosition;
             if (position == null)
             {
                 return Task.FromException<Position>(new TaskCanceledException("No position within the timeout"));
