@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
 using SQLite;
 using Xamarin.Forms;
 
@@ -15,7 +17,79 @@ namespace VELTEZA
             dbconn = DependencyService.Get<ISQLite>().GetConnection();
             SetUserInterface();
             string CAN = DependencyService.Get<IPreferences>().GetCANumber();
-            lstPayment.ItemsSource = LoadPaymentsFromDB(CAN);
+            var payments = LoadPaymentsFromDB(CAN);
+            lstPayment.ItemsSource = payments;
+            // Payments are fetched only when none are cached for this CA, as bills are.
+            if (payments.Count == 0)
+            {
+                GetPaymentDetails(CAN);
+            }
+        }
+
+        /// <summary>
+        /// Fetches the CA's payments for the stored BP, caches them in ClsPayment under the CA and
+        /// shows them.
+        /// </summary>
+        private async void GetPaymentDetails(string CAN)
+        {
+            // Short delay before loading, as for bills, after which the BP is read.
+            await Task.Delay(500);
+            string BP = DependencyService.Get<IPreferences>().GetBPNumber();
+            string query = "Partnerkey eq '" + BP?.Replace("'", "''") + "' and Addselkey eq '" + CAN?.Replace("'", "''") + "'";
+            if (DashboardPage.Lang == "hi")
+            {
+                UserDialogs.Instance.ShowLoading("भुगतान इतिहास प्राप्त कर रहा है..");
+            }
+            else
+            {
+                UserDialogs.Instance.ShowLoading("Getting Payment History..");
+            }
+            var result = await App.SapClient.WhereAsync<ClsPayment>(URLS.ServiceNoti, "ZMCF_PAYMENT_DETAILSSet?$filter=" + query, false, "d.results");
+            UserDialogs.Instance.HideLoading();
+            if (result.Item1 != null && result.Item1.Count > 0)
+            {
+                foreach (var payment in result.Item1)
+                {
+                    payment.CAnumber = CAN;
+                }
+                dbconn.InsertAll(result.Item1, true);
+                lstPayment.ItemsSource = result.Item1;
+            }
+            else if (result.Item1 != null)
+            {
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "डेटा उपलब्ध नहीं है।", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Data Not Available", "OK");
+                }
+            }
+            else
+            {
+                // Without a service message a generic fetch error is shown; otherwise the
+                // service's message is shown as is.
+                if (string.IsNullOrEmpty(result.Item2))
+                {
+                    if (DashboardPage.Lang == "hi")
+                    {
+                        await DisplayAlert("चेतावनी", "भुगतान इतिहास प्राप्ति की समस्या हो रही है।", "ठीक है");
+                    }
+                    else
+                    {
+                        await DisplayAlert("Alert!", "Payment History Fetching Problem", "OK");
+                    }
+                }
+                else if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", result.Item2, "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", result.Item2, "OK");
+                }
+            }
         }
 
         /// <summary>

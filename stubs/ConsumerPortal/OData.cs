@@ -170,6 +170,13 @@ namespace ConsumerPortal
                     return data.ComplaintSubTypes.Select(s => Node(new { s.PHead, PQmart = s.Qmart, s.Qmart, s.Priok, s.Priokx }));
                 case "ZMCF_BILL_DETAILSSet":
                     return data.Consumers.SelectMany(BillRows);
+                case "ZMCF_PAYMENT_DETAILSSet":
+                    // Newest first; the bill type is that of the latest bill dated on or before the payment.
+                    return data.Consumers.SelectMany(c => c.Payments.OrderByDescending(x => x.Date).Select(x => Node(new
+                    {
+                        Partnerkey = c.Bp, Addselkey = c.Ca, Budat = x.Date.ToString("dd.MM.yyyy"), Betzg = x.Betzg.ToString("0.00"), x.Moptxt,
+                        BillType = c.Bills.Where(b => b.Bldat <= x.Date).OrderBy(b => b.Bldat).LastOrDefault()?.Billt ?? ""
+                    })));
                 case "ZMCF_GET_BP_FROM_CASet":
                     return data.Consumers.Select(c =>
                     {
