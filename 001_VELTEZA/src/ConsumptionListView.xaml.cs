@@ -47,8 +47,7 @@ namespace VELTEZA
 
             // set default picker and load data
             string metrnumber = DependencyService.Get<IPreferences>().GetMeterNumber();
-            // Selecting an index here can raise SelectedIndexChanged, which itself starts a fetch,
-            // so the explicit call below may run a second time.
+            // Selecting an index here raises SelectedIndexChanged, which itself starts the fetch.
             if (pkrMeter.Items.Contains(metrnumber))
             {
                 var Index = pkrMeter.Items.IndexOf(metrnumber);
@@ -59,8 +58,9 @@ namespace VELTEZA
                 pkrMeter.SelectedIndex = 0;
             }
 
-            // Without a stored meter there is nothing to filter on, so no fetch is started.
-            if (!string.IsNullOrEmpty(metrnumber))
+            // Without a stored meter there is nothing to filter on, so no fetch is started; a
+            // meter selected in the picker has already started its own.
+            if (!string.IsNullOrEmpty(metrnumber) && pkrMeter.SelectedIndex < 0)
             {
                 GetComsumptionHistory();
             }
