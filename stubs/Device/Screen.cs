@@ -152,6 +152,10 @@ namespace TextPhone
                 item.Rows.AddRange(Rows(list).Select(r => string.Join(" | ", r)));
                 return items;
             }
+            if (element is VELTEZA.CustomBar chart && chart._BarValue != null)
+            {
+                item.Rows.AddRange(chart._BarValue.Select(b => b.Legend + " | " + b.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            }
             foreach (var child in ((IElementController)element).LogicalChildren)
             {
                 Walk(child, names, items);
@@ -200,6 +204,8 @@ namespace TextPhone
                     return "time" + name + ": " + time.Time.ToString(@"hh\:mm") + Flags(time);
                 case ListView list:
                     return "list" + name + ":";
+                case VELTEZA.CustomBar chart:
+                    return "chart" + name + ":";
                 case WebView web:
                     return "web" + name + ": " + ((web.Source as UrlWebViewSource)?.Url ?? "(page)");
                 case CarouselViewControl carousel:
