@@ -7,6 +7,7 @@ using Android.Support.V4.Content;
 using Android.Util;
 using VELTEZA;
 using SQLite;
+using Firebase.Iid;
 
 namespace VELTEZA.Droid
 {
@@ -15,10 +16,19 @@ namespace VELTEZA.Droid
     /// </summary>
     [Service(Exported = true), IntentFilter(new[] { "com.google.firebase.INSTANCE_ID_EVENT" })]
     
-    public class MyFirebaseIIDService
+    public class MyFirebaseIIDService : FirebaseInstanceIdService
     {
+        public override void OnTokenRefresh()
+        {
+            SendRegistrationToServer(FirebaseInstanceId.Instance.Token);
+        }
+
+        /// <summary>
+        /// The dashboard saves the token and registers it with RegisterFCMID.
+        /// </summary>
         void SendRegistrationToServer(string token)
         {
+            Strings.FCMToken = token;
         }
     }
 }

@@ -11,6 +11,7 @@ using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.StandIn;
+using Firebase.Iid;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using Plugin.Media;
@@ -54,6 +55,7 @@ namespace TextPhone
             head = Assembly.Load("VELTEZADroid");
             Phone.MainLauncher = head.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Android.App.Application.Context.StartActivity(Phone.MainLauncher);
+            Phone.Post(IssueToken);
             Settle();
 
             string line;
@@ -383,6 +385,21 @@ namespace TextPhone
             intent.PutExtra("gcm.notification.body", body);
             ((BroadcastReceiver)Activator.CreateInstance(receiver)).OnReceive(Android.App.Application.Context, intent);
             return null;
+        }
+
+        /// <summary>The app's first start on this phone: Firebase issues its token and tells the app's INSTANCE_ID_EVENT service.</summary>
+        static void IssueToken()
+        {
+            if (!FirebaseInstanceId.Issue())
+            {
+                return;
+            }
+            var service = head.GetTypes().FirstOrDefault(t => typeof(FirebaseInstanceIdService).IsAssignableFrom(t)
+                && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.INSTANCE_ID_EVENT")));
+            if (service != null)
+            {
+                ((FirebaseInstanceIdService)Activator.CreateInstance(service)).OnTokenRefresh();
+            }
         }
 
         static string OpenNotification()
