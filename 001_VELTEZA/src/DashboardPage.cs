@@ -41,8 +41,6 @@ namespace VELTEZA
 
             dbconn = DependencyService.Get<ISQLite>().GetConnection();
 
-            CheckVersionNumber_U();
-
             NavigationPage.SetHasNavigationBar(this, false);
            
             vmObj = new CommonViewModelForOutStanding();
