@@ -11,7 +11,7 @@ namespace VELTEZA.Droid
     /// </summary>
     public class Localize : ILocalize
     {
-        static readonly CultureInfo phoneCulture = CultureInfo.CurrentUICulture;
+        readonly CultureInfo phoneCulture = CultureInfo.CurrentUICulture;
 
         public CultureInfo GetCurrentCultureInfo()
         {
