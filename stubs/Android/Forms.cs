@@ -304,7 +304,8 @@ namespace Xamarin.Forms
             {
                 if (e.PropertyName == WebView.SourceProperty.PropertyName && !loading)
                 {
-                    Load();
+                    // As a renderer does, the page loads after the app's code that set it has run.
+                    Phone.Post(Load);
                 }
             };
             element.GoBackRequested += (s, e) =>
@@ -343,9 +344,14 @@ namespace Xamarin.Forms
             {
                 history.Add(url);
             }
-            loading = true;
-            ((IElementController)element).SetValueFromRenderer(WebView.SourceProperty, source);
-            loading = false;
+            // The app's own Source already names this page (a set made while Source is being set would
+            // only be queued behind it, and come back here).
+            if ((element.Source as UrlWebViewSource)?.Url != url)
+            {
+                loading = true;
+                ((IElementController)element).SetValueFromRenderer(WebView.SourceProperty, source);
+                loading = false;
+            }
             ((IWebViewController)element).CanGoBack = history.Count > 1;
             element.SendNavigated(new WebNavigatedEventArgs(kind, source, url, WebNavigationResult.Success));
         }
