@@ -24,8 +24,8 @@ namespace VELTEZA.Tests
             var screens = Phone.Run(portal, data, "tap btnClosePopUp", "gps 26.85 80.95", "tap btnSafety",
                 "type edtDescription Wire hanging low", "type edtEmail ram@mail.com", "type edtRemark Near the school",
                 "photo " + Photo(data), "tap btnAttachGallary", "tap btnSubmit", "answer OK");
-            Assert.Contains("image img1 (picture)", After(screens, "tap btnAttachGallary"));
-            Assert.Contains("alert \"Alert!\": Issue Posted Sucessfully.", After(screens, "tap btnSubmit"));
+            Assert.Contains("image img1 (picture)", Phone.After(screens, "tap btnAttachGallary"));
+            Assert.Contains("alert \"Alert!\": Issue Posted Sucessfully.", Phone.After(screens, "tap btnSubmit"));
             var last = Phone.Last(screens);
             Assert.Contains("editor edtDescription []: \n", last);
             Assert.Contains("entry edtEmail []: \n", last);
@@ -49,14 +49,14 @@ namespace VELTEZA.Tests
             var screens = Phone.Run(portal, data, "tap btnClosePopUp", "pick pickerCA 060000000038", "gps 26.85 80.95", "tap btnStreetLight",
                 "pick pkrPoleTypeImg IRON_LED", "pick pkrPoleType LKO-SL-0101 Near Hanuman Mandir", "type edtRemark Opposite temple",
                 photo, "tap btnCamera", "tap btnSubmit", "answer OK", photo, "tap btnAttachGalary");
-            var page = After(screens, "tap btnStreetLight");
+            var page = Phone.After(screens, "tap btnStreetLight");
             Assert.Contains("picker pkrPoleType []: LKO-SL-0101 Near Hanuman Mandir", page);
             Assert.DoesNotContain("LKO-SL-0210", page);
-            Assert.Contains("image imgPoleType (IRON_LED.png)", After(screens, "pick pkrPoleTypeImg IRON_LED"));
-            var no = Regex.Match(After(screens, "tap btnSubmit"), "alert \"Alert!\": Street light complaint registered. Notification No: (\\d+)").Groups[1].Value;
+            Assert.Contains("image imgPoleType (IRON_LED.png)", Phone.After(screens, "pick pkrPoleTypeImg IRON_LED"));
+            var no = Regex.Match(Phone.After(screens, "tap btnSubmit"), "alert \"Alert!\": Street light complaint registered. Notification No: (\\d+)").Groups[1].Value;
             Assert.NotEmpty(no);
             Assert.Contains("Street light notification " + no + ": CANumber:060000000038,Name:Ramesh Kumar Verma,Remarks:Opposite temple,poleNo:LKO-SL-0101 Near Hanuman Mandir", portal.Output);
-            Assert.DoesNotContain("imgRemove", After(screens, "answer OK"));
+            Assert.DoesNotContain("imgRemove", Phone.After(screens, "answer OK"));
             Assert.Contains("image img1 (picture)", Phone.Last(screens));
         }
 
@@ -77,8 +77,8 @@ namespace VELTEZA.Tests
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "pick pickerCA 060000000038", "gps 26.85 80.95",
                 "tap btnNearestPayCenter", "tap btnThroughGPS", "back", "menu Nearest Payment Center");
             string throughCa = "web webView: https://consumer-portal.example/urlnav.aspx?un=200&cn=59999947809";
-            Assert.Contains(throughCa, After(screens, "tap btnNearestPayCenter"));
-            Assert.Contains("web webView: https://consumer-portal.example/urlnav.aspx?un=500&lt=26.85&lg=80.95", After(screens, "tap btnThroughGPS"));
+            Assert.Contains(throughCa, Phone.After(screens, "tap btnNearestPayCenter"));
+            Assert.Contains("web webView: https://consumer-portal.example/urlnav.aspx?un=500&lt=26.85&lg=80.95", Phone.After(screens, "tap btnThroughGPS"));
             Assert.Contains("page NearestPaymentCenterPage", Phone.Last(screens));
             Assert.Contains(throughCa, Phone.Last(screens));
         }
@@ -97,7 +97,7 @@ namespace VELTEZA.Tests
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "pick pickerCA 060000000038", "tap btnSmartMeter",
                 "tap btnConsumption", "pick pickerMeter 5100234568", "tap btnConsumption", "back", "tap btnAlerts", "back",
                 "tap btnOutage", "back", "tap btnMDMMoreDetail");
-            Assert.Contains("picker pickerMeter []: 5100234567 | 5100234568", After(screens, "tap btnSmartMeter"));
+            Assert.Contains("picker pickerMeter []: 5100234567 | 5100234568", Phone.After(screens, "tap btnSmartMeter"));
             Assert.Contains("toast: Please select meter number", screens);
             Assert.Contains("web webView: https://www.consumer-portal.example/smartmeter_portal/SmartMeter.aspx?CN=59999947809", screens);
             Assert.Contains("web webView: https://www.consumer-portal.example/smartmeter_portal/UnbilledCons.aspx?CN=59999947809", screens);
@@ -112,7 +112,7 @@ namespace VELTEZA.Tests
                 "\"SmartMeters\": [{\"SMNumber\": \"5100777001\", \"SMname\": \"Smart Meter 1\", \"Status\": \"Active\", \"Alerts\": []}]", 1)))
             {
                 var screens = Phone.Run(edited, Phone.LoggedIn(edited), "tap btnClosePopUp", "pick pickerCA 110000004512", "tap btnSmartMeter", "tap btnConsumption");
-                Assert.DoesNotContain("pickerMeter", After(screens, "tap btnSmartMeter"));
+                Assert.DoesNotContain("pickerMeter", Phone.After(screens, "tap btnSmartMeter"));
                 Assert.Contains("web webView: https://www.consumer-portal.example/smartmeter_portal/SmartMeter.aspx?CN=109999952283", Phone.Last(screens));
             }
         }
@@ -122,7 +122,7 @@ namespace VELTEZA.Tests
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "pick pickerCA 110000004512", "tap btnSmartMeter",
                 "menu My Account", "tap btnSmartMeter");
-            var dashboard = After(screens, "tap btnSmartMeter");
+            var dashboard = Phone.After(screens, "tap btnSmartMeter");
             Assert.Contains("page DashboardPage", dashboard);
             Assert.Contains("toast: Smart Meter is not currently installed against this CA number", dashboard);
             Assert.Contains("page MyAccountPage", Phone.Last(screens));
@@ -135,12 +135,6 @@ namespace VELTEZA.Tests
             string file = Path.Combine(data, "photo.png");
             File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR42mOQi1qAFTEMLQkAOd1GATzaamsAAAAASUVORK5CYII="));
             return file;
-        }
-
-        /// <summary>The screen printed after the first such command.</summary>
-        static string After(string screens, string command)
-        {
-            return screens.Split("\n> ").First(s => s.StartsWith(command + "\n"));
         }
     }
 }

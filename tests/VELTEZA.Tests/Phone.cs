@@ -200,6 +200,14 @@ namespace VELTEZA.Tests
             }
         }
 
+        /// <summary>The screen printed after a command (after its first run, or its last).</summary>
+        public static string After(string screens, string command, bool last = false)
+        {
+            var found = screens.Split("\n> ").Where(s => s.StartsWith(command + "\n")).ToList();
+            Assert.True(found.Count > 0, "no " + command);
+            return last ? found.Last() : found.First();
+        }
+
         /// <summary>The last screen the device printed.</summary>
         public static string Last(string screens)
         {

@@ -18,7 +18,7 @@ namespace VELTEZA.Tests
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "menu Feedback", "pick pkrCANumber 060000000038",
                 "pick pkrFeedbackType Billing", "type edtRemarks Bill came late", "tap btnStart4", "tap btnSubmit");
-            var picked = After(screens, "pick pkrCANumber 060000000038");
+            var picked = Phone.After(screens, "pick pkrCANumber 060000000038");
             Assert.Contains("entry edtName [Name]: Ramesh Kumar Verma  (disabled)", picked);
             Assert.Contains("entry edtEmail [Email ID]: ramesh.verma@example.in  (disabled)", picked);
             Assert.Contains("entry edtMobile [Mobile Number]: 9876543210  (disabled)", picked);
@@ -35,7 +35,7 @@ namespace VELTEZA.Tests
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap HinLang", "menu प्रतिपुष्टि", "pick pkrCANumber 060000000038",
                 "tap btnSubmit", "answer ठीक है", "pick pkrFeedbackType बिलिंग", "type edtRemarks बिल देर से आया", "tap btnStart5", "tap btnSubmit");
-            Assert.Contains("alert \"चेतावनी\": कृपया प्रतिक्रिया के प्रकार को चुनें।", After(screens, "tap btnSubmit"));
+            Assert.Contains("alert \"चेतावनी\": कृपया प्रतिक्रिया के प्रकार को चुनें।", Phone.After(screens, "tap btnSubmit"));
             Assert.Contains("alert \"चेतावनी\": आपकी प्रतिक्रिया के लिए आपका धन्यवाद", Phone.Last(screens));
         }
 
@@ -67,13 +67,13 @@ namespace VELTEZA.Tests
                 var screens = Phone.Run(own, Phone.LoggedIn(own, "9123456780"), "tap btnClosePopUp", "pick pickerCA 110000007788", "menu My Profile",
                     "tap edtProfile", "tap lblAddEmail", "type edtEmail arif@khan", "tap btnSubmit", "answer OK",
                     "type edtEmail arif.khan@gmail.com", "tap btnSubmit", "answer OK", "back", "menu My Profile");
-                var profile = After(screens, "menu My Profile");
+                var profile = Phone.After(screens, "menu My Profile");
                 Assert.Contains("label lblFirstLastName: Mohd Khan", profile);
                 Assert.Contains("label lblEmail: arif.khan@example.in", profile);
                 Assert.Contains("label lblMobNo: 9123456780", profile);
-                Assert.Contains("alert \"Alert!\": Enter valid email id", After(screens, "tap btnSubmit"));
+                Assert.Contains("alert \"Alert!\": Enter valid email id", Phone.After(screens, "tap btnSubmit"));
                 Assert.Contains("alert \"Alert!\": Request Registered Successfully", screens);
-                Assert.DoesNotContain("page EditAddEmailPopup", After(screens, "back"));
+                Assert.DoesNotContain("page EditAddEmailPopup", Phone.After(screens, "back"));
                 Assert.Contains("label lblEmail: arif.khan@gmail.com", Phone.Last(screens));
             }
         }
@@ -86,19 +86,10 @@ namespace VELTEZA.Tests
             {
                 var screens = Phone.Run(own, data, "tap btnClosePopUp", "pick pickerCA 060000000038", "answer OK", "tap HinLang", "answer ठीक है", "menu मेरी प्रोफाइल",
                     "answer ठीक है", "tap edtProfile", "tap lblAddEmail", "type edtEmail ramesh.v@gmail.com", "tap btnSubmit", "answer ठीक है");
-                Assert.Contains("alert \"चेतावनी\": वर्तमान में प्रोफ़ाइल उपलब्ध नहीं है", After(screens, "menu मेरी प्रोफाइल"));
-                Assert.Contains("alert \"चेतावनी\": अनुरोध पंजीकृत नहीं है", After(screens, "tap btnSubmit"));
+                Assert.Contains("alert \"चेतावनी\": वर्तमान में प्रोफ़ाइल उपलब्ध नहीं है", Phone.After(screens, "menu मेरी प्रोफाइल"));
+                Assert.Contains("alert \"चेतावनी\": अनुरोध पंजीकृत नहीं है", Phone.After(screens, "tap btnSubmit"));
                 Assert.DoesNotContain("page EditAddEmailPopup", Phone.Last(screens));
             }
-        }
-
-        /// <summary>What the device printed for the first such command, up to the next command.</summary>
-        static string After(string screens, string command)
-        {
-            int start = screens.IndexOf("> " + command + "\n");
-            Assert.True(start >= 0, "no " + command);
-            int end = screens.IndexOf("\n> ", start + 1);
-            return end < 0 ? screens.Substring(start) : screens.Substring(start, end - start);
         }
     }
 }

@@ -19,13 +19,6 @@ namespace VELTEZA.Tests
             return Phone.Run(portal, Phone.LoggedIn(portal), commands);
         }
 
-        /// <summary>The screen printed after the last time the command was typed.</summary>
-        static string After(string screens, string command)
-        {
-            var rest = screens.Substring(screens.LastIndexOf("> " + command + "\n") + command.Length + 3);
-            return rest.Contains("\n> ") ? rest.Substring(0, rest.IndexOf("\n> ")) : rest;
-        }
-
         [Fact]
         public void PushWhileOpenShowsTheDialogAndRaisesTheUnreadCount()
         {
@@ -38,7 +31,7 @@ namespace VELTEZA.Tests
         public void PushInTheBackgroundIsANotificationThatOpensTheAlertsPage()
         {
             var screens = Run("tap btnClosePopUp", "menu Rate Us", "push Outage Supply-off", "open-notification");
-            var pushed = After(screens, "push Outage Supply-off");
+            var pushed = Phone.After(screens, "push Outage Supply-off", last: true);
             Assert.Contains("notification: Outage: Supply-off", pushed);
             Assert.DoesNotContain("alert \"Outage\"", pushed);
             var last = Phone.Last(screens);
@@ -64,10 +57,10 @@ namespace VELTEZA.Tests
         {
             var screens = Run("tap btnClosePopUp", "push Outage Supply-off", "answer Ok", "tap notification.png",
                 "tap btnDelete", "answer No", "tap btnDelete", "answer Yes");
-            var kept = After(screens, "answer No");
+            var kept = Phone.After(screens, "answer No", last: true);
             Assert.Contains("[0] Outage | Supply-off", kept);
             Assert.Contains("label lblCount: 1", kept);
-            Assert.Contains("alert \"Alert!\": Do You Want To Clear Alerts  [Yes][No]", After(screens, "tap btnDelete"));
+            Assert.Contains("alert \"Alert!\": Do You Want To Clear Alerts  [Yes][No]", Phone.After(screens, "tap btnDelete", last: true));
             var cleared = Phone.Last(screens);
             Assert.DoesNotContain("[0]", cleared);
             Assert.DoesNotContain("btnDelete", cleared);

@@ -14,19 +14,12 @@ namespace VELTEZA.Tests
             this.portal = portal;
         }
 
-        /// <summary>The screen printed after the first (or last) time the command was typed.</summary>
-        static string After(string screens, string command, bool last = false)
-        {
-            var found = screens.Split("\n> ").Where(s => s.StartsWith(command + "\n"));
-            return last ? found.Last() : found.First();
-        }
-
         [Fact]
         public void EmployeeIdShowsTheWorkerWithPhotoAndTheSameIdAgainIsAlreadyFetched()
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap btnEmpVerification",
                 "type entryEmpId EMP10234", "tap btnViewDetails", "type entryEmpId EMP10234", "tap btnViewDetails");
-            var shown = After(screens, "tap btnViewDetails");
+            var shown = Phone.After(screens, "tap btnViewDetails");
             Assert.Contains("label lblEmpNo: 10234", shown);
             Assert.Contains("label lblEmpName: Suresh Chandra Yadav", shown);
             Assert.Contains("label lblAgency: VELTEZA Distribution Ltd", shown);
@@ -34,7 +27,7 @@ namespace VELTEZA.Tests
             Assert.DoesNotContain("alert", shown);
             Assert.Contains("/FetchEmpImage", portal.Output);
             // The photo arrived and was decoded, so the same ID is not looked up again.
-            Assert.Contains("alert \"Alert!\": Already Fetched", After(screens, "tap btnViewDetails", true));
+            Assert.Contains("alert \"Alert!\": Already Fetched", Phone.After(screens, "tap btnViewDetails", true));
         }
 
         [Fact]
@@ -42,8 +35,8 @@ namespace VELTEZA.Tests
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap HinLang", "tap btnEmpVerification",
                 "type entryEmpId XYZ99999", "tap btnViewDetails", "answer ठीक है", "type entryEmpId AB1", "tap btnViewDetails");
-            Assert.Contains("alert \"चेतावनी\": अमान्य कर्मचारी आईडी", After(screens, "tap btnViewDetails"));
-            var shortId = After(screens, "tap btnViewDetails", true);
+            Assert.Contains("alert \"चेतावनी\": अमान्य कर्मचारी आईडी", Phone.After(screens, "tap btnViewDetails"));
+            var shortId = Phone.After(screens, "tap btnViewDetails", true);
             Assert.Contains("alert \"चेतावनी\": अमान्य कर्मचारी आईडी", shortId);
             Assert.DoesNotContain("lblEmpDetails", shortId);
         }
@@ -54,20 +47,20 @@ namespace VELTEZA.Tests
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap btnOutageInfo",
                 "type edtCANumber 110000004512", "tap btnNext", "tap lblOutageInfo",
                 "type edtCANumber 060000000038", "tap btnNext", "tap lblOutageInfo", "answer Yes");
-            var list = After(screens, "tap btnOutageInfo");
+            var list = Phone.After(screens, "tap btnOutageInfo");
             Assert.Contains("[0] 060000000038 | Ramesh Kumar Verma | There is no outage for this CA number", list);
             Assert.Contains("[1] 110000004512 | Sunita Devi | Planned outage 20-12-2026 10:00 to 14:00 (Feeder maintenance)", list);
-            var outage = After(screens, "tap lblOutageInfo");
+            var outage = Phone.After(screens, "tap lblOutageInfo");
             Assert.Contains("label lblOutageInfo: Planned outage 20-12-2026 10:00 to 14:00 (Feeder maintenance)", outage);
             Assert.DoesNotContain("alert", outage);
-            Assert.Contains("alert \"Alert!\": Do you still want to create a complaint  [Yes][No]", After(screens, "tap lblOutageInfo", true));
-            var reply = Regex.Match(After(screens, "answer Yes"), "alert \"Alert!\": (No supply complaint registered|Complaint already registered)\\. Notification No: (\\d{12})");
+            Assert.Contains("alert \"Alert!\": Do you still want to create a complaint  [Yes][No]", Phone.After(screens, "tap lblOutageInfo", true));
+            var reply = Regex.Match(Phone.After(screens, "answer Yes"), "alert \"Alert!\": (No supply complaint registered|Complaint already registered)\\. Notification No: (\\d{12})");
             Assert.True(reply.Success);
 
             var number = reply.Groups[2].Value;
             screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "menu Notification Request Status",
                 "tap btnSearch", "answer OK", "type edtNotifNumber " + number, "tap btnSearch");
-            Assert.Contains("alert \"Alert!\": Please enter notification number", After(screens, "tap btnSearch"));
+            Assert.Contains("alert \"Alert!\": Please enter notification number", Phone.After(screens, "tap btnSearch"));
             var status = Phone.Last(screens);
             Assert.Contains("label lblNumber: " + number, status);
             Assert.Contains("label lblStatus: Open", status);
@@ -81,10 +74,10 @@ namespace VELTEZA.Tests
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap HinLang", "tap btnOutageInfo",
                 "tap btnRegNoSupply", "answer ठीक है", "type edtCANumber 110000007788", "tap btnNext", "tap lblOutageInfo", "answer नहीं",
                 "tap btnRegNoSupply", "menu अधिसूचना का अनुरोध स्थिति", "tap btnSearch");
-            Assert.Contains("alert \"चेतावनी\": कृपया CA नंबर दर्ज करें", After(screens, "tap btnRegNoSupply"));
-            Assert.Contains("alert \"चेतावनी\": क्या आप अभी भी एक शिकायत बनाना चाहते हैं  [हाँ][नहीं]", After(screens, "tap lblOutageInfo"));
+            Assert.Contains("alert \"चेतावनी\": कृपया CA नंबर दर्ज करें", Phone.After(screens, "tap btnRegNoSupply"));
+            Assert.Contains("alert \"चेतावनी\": क्या आप अभी भी एक शिकायत बनाना चाहते हैं  [हाँ][नहीं]", Phone.After(screens, "tap lblOutageInfo"));
             Assert.Matches("label lblResponse: (No supply complaint registered|Complaint already registered)\\. Notification No: \\d{12}",
-                After(screens, "tap btnRegNoSupply", true));
+                Phone.After(screens, "tap btnRegNoSupply", true));
             Assert.Contains("alert \"चेतावनी\": कृपया नोटिफिकेशन संख्या दर्ज करें", Phone.Last(screens));
         }
     }
