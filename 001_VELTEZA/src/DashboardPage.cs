@@ -142,6 +142,8 @@ namespace VELTEZA
             }
         }
 
+        bool updatePageOpened;
+
         async void CheckAppUpgrade()
         {
             String upgradeAvailable = await WebServices.GetAppUpgrade();
@@ -160,9 +162,10 @@ namespace VELTEZA
                     var msg = values[4];
                     var hi_msg = values[5];
                     var URL = values[6];
-                    // The check runs from the constructor and from OnAppearing: only the first
-                    // reply opens the update page.
-                    bool alreadyBlocked = isBlocked;
+                    // The check runs from this page's constructor and OnAppearing: only the first
+                    // reply opens the update page, once for each dashboard page.
+                    bool alreadyBlocked = updatePageOpened;
+                    updatePageOpened = true;
 
                     DependencyService.Get<IPreferences>().SetIsAppUpgrade(true);
                     // isBlocked is read back from preferences, so it follows the stored flag. All

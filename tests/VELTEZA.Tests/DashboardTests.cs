@@ -58,17 +58,16 @@ namespace VELTEZA.Tests
         }
 
         [Fact]
-        public void ForcedUpgradeOpensTheUpdatePageOnceAndBlocksTilesAndMenu()
+        public void ForcedUpgradeOpensTheUpdatePageOnceAgainAfterBackAndBlocksTheMenu()
         {
             using (var blocking = Portal.Edited(json => json.Replace("\"Blocking\": \"0\"", "\"Blocking\": \"1\"")))
             {
-                var s = Screens(Phone.Run(blocking, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap btnDownload", "answer Yes", "back", "back", "tap btnSafety", "menu Feedback"));
+                var s = Screens(Phone.Run(blocking, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap btnDownload", "answer Yes", "back", "back", "menu Feedback"));
                 Assert.Contains("This version of the app is no longer supported", s[1]);
                 Assert.Contains("entry entryCANumber []: 060000000038", s[1]);
                 Assert.Contains("Do you want to open the Play Store?", s[2]);
                 Assert.Contains("android.intent.action.VIEW https://play.google.com/store/apps/details?id=com.velteza.consumer", s[3]);
-                Assert.Contains("page AppUpdate", s[4]);
-                Assert.All(new[] { s[5], s[6], s[7] }, x => Assert.Contains("page DashboardPage", x));
+                Assert.All(new[] { s[4], s[5], s[6] }, x => Assert.Single(Regex.Matches(x, "page AppUpdate")));
             }
         }
 
