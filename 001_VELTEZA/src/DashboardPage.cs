@@ -162,18 +162,17 @@ namespace VELTEZA
                     var msg = values[4];
                     var hi_msg = values[5];
                     var URL = values[6];
-                    // The check runs from this page's constructor and OnAppearing: only the first
-                    // reply opens the update page, once for each dashboard page.
-                    bool alreadyBlocked = updatePageOpened;
-                    updatePageOpened = true;
 
                     DependencyService.Get<IPreferences>().SetIsAppUpgrade(true);
                     // isBlocked is read back from preferences, so it follows the stored flag. All
                     // the navigation handlers check it before opening any page.
                     isBlocked = DependencyService.Get<IPreferences>().GetIsAppUpgrade();
 
-                    if (isBlocked && !alreadyBlocked)
+                    // The check runs from this page's constructor and OnAppearing: only the first
+                    // reply opens the update page, once for each dashboard page.
+                    if (isBlocked && !updatePageOpened)
                     {
+                        updatePageOpened = true;
                         await Navigation.PushAsync(new AppUpdate(flag, appName, versionString, msg, hi_msg, URL));
                     }
                 }
