@@ -28,12 +28,11 @@ namespace VELTEZA
                 GetDBImage();
 
             // Every 12 seconds the carousel moves one item forward and wraps from the last item
-            // back to 0. Returning false stops the timer for good, so if ItemsSource is still null
-            // at a tick, auto-rotation does not resume later.
+            // back to 0. While ItemsSource is still null (a slow fetch) the tick waits for the next.
             Device.StartTimer(TimeSpan.FromSeconds(12), () =>
             {
                 if (myPCarousel.ItemsSource == null)
-                    return false;
+                    return true;
                 if (myPCarousel.ItemsSource.GetCount() > 0)
                 {
                     if (myPCarousel.Position < myPCarousel.ItemsSource.GetCount() - 1)

@@ -91,7 +91,7 @@ namespace VELTEZA
             lblBillStatus.FontSize = 12;
             lblbillnumber.FontSize = 12;
             lblBillBasis.FontSize = 12;
-            lblFrDate.FontSize = 12;
+            lblFromDate.FontSize = 12;
             lbltoDate.FontSize = 12;
             lblBillUnit.FontSize = 12;
             lblBillDate.FontSize = 12;

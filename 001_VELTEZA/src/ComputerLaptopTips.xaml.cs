@@ -51,8 +51,8 @@ namespace VELTEZA
                 };
                 ToolbarView.Current._backImage.GestureRecognizers.Add(tapGestureRecognizer);
             }
-            // On desktop the heading and the five tip labels all get the Medium named label size.
-            if (Device.Idiom == TargetIdiom.Desktop)
+            // On tablet the heading and the five tip labels all get the Medium named label size.
+            if (Device.Idiom == TargetIdiom.Tablet)
             {
                 lblcomp.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                lbl1.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));

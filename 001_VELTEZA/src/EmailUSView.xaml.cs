@@ -14,6 +14,7 @@ namespace VELTEZA
         public EmailUSView()
         {
             InitializeComponent();
+            SetUserInterface();
             var tapLandline = new TapGestureRecognizer();
             lytEmail.GestureRecognizers.Add(tapLandline);
             tapLandline.Tapped += (d, e) =>

@@ -24,10 +24,10 @@ namespace VELTEZA
             // this list.
             if (DashboardPage.Lang == "hi")
             {
-                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "domestic_conn.png", Title = "कंप्यूटर और लैपटॉप" });
-                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "commerical_conn.png", Title = "लाइट्स और बल्ब" });
-                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "industrial_conn.png", Title = "घरेलू उपकरण" });
-                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "others.png", Title = "परिवेश" });
+                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "cmpts_laptop_icon.png", Title = "कंप्यूटर और लैपटॉप" });
+                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "lightsbulb_icon.png", Title = "लाइट्स और बल्ब" });
+                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "home_icon.png", Title = "घरेलू उपकरण" });
+                _listItem.Add(new ClsEnergyConversTips { ImageIcon = "surrndng_icon.png", Title = "परिवेश" });
                 lstItem.ItemsSource = _listItem;
             }
             else

@@ -26,6 +26,7 @@ namespace VELTEZA
                 }
                 else
                 {
+                    lytInfo.IsVisible = true;
                     lbl1.IsVisible = false;
                     lbl2.IsVisible = false;
                 }

@@ -43,13 +43,12 @@ namespace VELTEZA
             {
                 GetDBImage();
             }
-            // Advances the carousel every 12 seconds and wraps from the last item to 0. Returning
-            // false when ItemsSource is null stops the timer permanently, so no rotation happens
-            // if the first tick comes before a source is set.
+            // Advances the carousel every 12 seconds and wraps from the last item to 0. While
+            // ItemsSource is still null (a slow fetch) the tick waits for the next one.
             Device.StartTimer(TimeSpan.FromSeconds(12), () =>
             {
                 if (myCarousel.ItemsSource == null)
-                { return false; }
+                { return true; }
                 if (myCarousel.ItemsSource.GetCount() > 0)
                 {
                     if (myCarousel.Position < (myCarousel.ItemsSource.GetCount() - 1))

@@ -29,12 +29,12 @@ namespace VELTEZA
             else
                 GetDBImage();
 
-            // Rotates every 12 seconds and wraps to 0. Returning false on a null source stops the
-            // timer permanently.
+            // Rotates every 12 seconds and wraps to 0. A null source (fetch not done yet) waits for
+            // the next tick.
             Device.StartTimer(TimeSpan.FromSeconds(12), () =>
             {
                 if (myPCarousel.ItemsSource == null)
-                    return false;
+                    return true;
                 if (myPCarousel.ItemsSource.GetCount() > 0)
                 {
                     if (myPCarousel.Position < myPCarousel.ItemsSource.GetCount() - 1)
@@ -136,7 +136,7 @@ namespace VELTEZA
                         if (item.Contains("#"))
                         {
                             // An entry needs at least two '#' characters. Otherwise the index
-                            // throws and the catch ends the refresh with the cache and date
+                            // throws and the catch shows the cache, with it and the date
                             // untouched.
                             string[] arrayBanner = item.Split('#');
 
@@ -162,7 +162,7 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
-
+                GetDBImage();
             }
         }
     }

@@ -133,9 +133,7 @@ namespace VELTEZA
             if (DashboardPage.Lang == "hi")
             {
                 list.Add(new ClsMenu() { Icon = "home.png", Title = "होम" }); 
-                // This icon differs from the English entry at the same position, which uses
-                // "new_schme.png".
-                list.Add(new ClsMenu() { Icon = "pymnt_rcpt.png", Title = "नया कनेक्शन" }); 
+                list.Add(new ClsMenu() { Icon = "new_schme.png", Title = "नया कनेक्शन" }); 
                 list.Add(new ClsMenu() { Icon = "pymnt_cntre.png", Title = "निकटतम भुगतान केंद्र" }); 
                 list.Add(new ClsMenu() { Icon = "know_yr_meter.png", Title = "वीडियो/मीडिया" });
                 list.Add(new ClsMenu() { Icon = "pymnt_rcpt.png", Title = "प्रस्ताव और योजनाएँ" }); 

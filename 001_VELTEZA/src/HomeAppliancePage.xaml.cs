@@ -51,8 +51,8 @@ namespace VELTEZA
                 };
                 ToolbarView.Current._backImage.GestureRecognizers.Add(tapGestureRecognizer);
             }
-            // Desktop enlarges the heading and the five tip labels to the Medium named size.
-            if (Device.Idiom == TargetIdiom.Desktop)
+            // Tablet enlarges the heading and the five tip labels to the Medium named size.
+            if (Device.Idiom == TargetIdiom.Tablet)
             {
                 lblHomew.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 lbl1.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));

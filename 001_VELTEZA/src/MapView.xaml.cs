@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 using Newtonsoft.Json;
@@ -91,8 +92,8 @@ namespace VELTEZA
 
                     if (position != null)
                     {
-                        lat = position.Latitude.ToString();
-                        lng = position.Longitude.ToString();
+                        lat = position.Latitude.ToString(CultureInfo.InvariantCulture);
+                        lng = position.Longitude.ToString(CultureInfo.InvariantCulture);
 
 
                         if (DashboardPage.Lang == "hi")

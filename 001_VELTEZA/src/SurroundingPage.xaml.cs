@@ -49,9 +49,9 @@ namespace VELTEZA
                 };
                 ToolbarView.Current._backImage.GestureRecognizers.Add(tapGestureRecognizer);
             }
-            // This page has three tip labels, so desktop enlarges only the heading and lbl1 to
+            // This page has three tip labels, so tablet enlarges only the heading and lbl1 to
             // lbl3.
-            if (Device.Idiom == TargetIdiom.Desktop)
+            if (Device.Idiom == TargetIdiom.Tablet)
             {
                 lblSurrndngs.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 lbl1.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));

@@ -48,6 +48,10 @@ namespace VELTEZA.Droid
 
                     data.message = intent.GetStringExtra("gcm.notification.body");
                 }
+                else
+                {
+                    data = new TextMessge { contentTitle = "IXVERA-Connect", message = alp };
+                }
                 //save notification
 
                 ClsAlerts cl = new ClsAlerts();
@@ -98,9 +102,9 @@ namespace VELTEZA.Droid
         {
 
             Random random = new Random();
-            // The number from 1 to 999 is both the notification ID and the "notifNo" extra that
-            // SplashActivity checks. Two messages with the same number share one notification, and
-            // the newer one replaces the older.
+            // The number from 1 to 999 is the notification ID, the pending intent's request code and
+            // the "notifNo" extra that SplashActivity checks. Two messages with the same number share
+            // one notification, and the newer one replaces the older.
             int notifyto = random.Next(1, 1000);
 
             var intent = new Intent(ctx, typeof(SplashActivity));
@@ -109,7 +113,7 @@ namespace VELTEZA.Droid
             intent.PutExtras(b);
             // ClearTop removes any activities above an existing SplashActivity when it is opened.
             intent.AddFlags(ActivityFlags.ClearTop);
-            PendingIntent pendingIntent = PendingIntent.GetActivity(ctx, 0, intent, PendingIntentFlags.OneShot);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(ctx, notifyto, intent, PendingIntentFlags.OneShot);
             Notification.Builder builder = new Notification.Builder(ctx)
                 .SetSmallIcon(Resource.Mipmap.icon)
                 .SetContentTitle(data.contentTitle)

@@ -41,6 +41,9 @@ namespace VELTEZA.Droid
             // The URL comes from the element under the last touch.
             WebView.HitTestResult result = view.GetHitTestResult();
             String data = result.Extra;
+            // A window opened by script with no link under the touch gets the default handling.
+            if (data == null)
+                return base.OnCreateWindow(view, isDialog, isUserGesture, resultMsg);
             Context context = view.Context;
             Intent browserIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(data));
             context.StartActivity(browserIntent);

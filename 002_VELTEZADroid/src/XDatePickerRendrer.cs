@@ -55,21 +55,22 @@ namespace VELTEZA.Droid
             }
 
             // Property names are matched against XEntry's bindable properties, so XDatePicker's
-            // properties must use the same names. In this branch the icon goes in the left slot
-            // (index 0).
+            // properties must use the same names. As in the first pass the icon goes in the right
+            // slot (index 2); a null source clears it.
             if (e.PropertyName == XEntry.RightIconSourceProperty.PropertyName)
             {
                 string img = element.RightIconSource;
-                img = img.Replace(".png", "");
-                Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                img = img?.Replace(".png", "");
+                Android.Graphics.Drawables.Drawable progress = img == null ? null : ResourceManager.GetDrawable(this.Resources, img);
                 Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
-                Control.SetCompoundDrawablesWithIntrinsicBounds(progress, drawables[1], drawables[2], drawables[3]);
+                Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], progress, drawables[3]);
             }
             if (e.PropertyName == XEntry.BackgroundSourceProperty.PropertyName)
             {
+                // A null source gives ID 0, which clears the background.
                 string img = element.BackgroundSource;
-                img = img.Replace(".png", "");
-                int resID = Context.Resources.GetIdentifier(img, "drawable", Context.PackageName);
+                img = img?.Replace(".png", "");
+                int resID = img == null ? 0 : Context.Resources.GetIdentifier(img, "drawable", Context.PackageName);
                 Control.SetBackgroundResource(resID);
             }
         }

@@ -74,7 +74,7 @@ namespace VELTEZA.Tests
         [Fact]
         public void NearestPaymentCenterThroughCaAndGps()
         {
-            var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "pick pickerCA 060000000038", "gps 26.85 80.95",
+            var screens = Phone.RunIn("de_DE.UTF-8", portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "pick pickerCA 060000000038", "gps 26.85 80.95",
                 "tap btnNearestPayCenter", "tap btnThroughGPS", "back", "menu Nearest Payment Center");
             string throughCa = "web webView: https://consumer-portal.example/urlnav.aspx?un=200&cn=59999947809";
             Assert.Contains(throughCa, Phone.After(screens, "tap btnNearestPayCenter"));

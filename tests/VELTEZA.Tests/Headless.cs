@@ -19,6 +19,7 @@ namespace VELTEZA.Tests
                 {
                     Forms.Init(new Android.App.Activity(), null);
                     DependencyService.Register<ISQLite, MemoryDb>();
+                    DependencyService.Register<ILocalize, VELTEZA.Droid.Localize>();
                     new VELTEZA.Droid.SQLite_android().CreateTables(db);
                 }
             }

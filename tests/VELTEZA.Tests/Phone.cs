@@ -145,13 +145,19 @@ namespace VELTEZA.Tests
         /// <summary>Starts the device on the data folder, types the commands, and returns the screens.</summary>
         public static string Run(Portal portal, string data, params string[] commands)
         {
+            return RunIn(null, portal, data, commands);
+        }
+
+        /// <summary>Run on a phone set to the locale (e.g. de_DE.UTF-8, which writes 26,85).</summary>
+        public static string RunIn(string locale, Portal portal, string data, params string[] commands)
+        {
             return Session(portal, data, device =>
             {
                 foreach (var command in commands)
                 {
                     device.StandardInput.WriteLine(command);
                 }
-            });
+            }, locale);
         }
 
         /// <summary>Logs in with the mobile number and the OTP the server texted, then types the commands.</summary>
@@ -177,7 +183,7 @@ namespace VELTEZA.Tests
             });
         }
 
-        static string Session(Portal portal, string data, Action<Process> type)
+        static string Session(Portal portal, string data, Action<Process> type, string locale = null)
         {
             var dll = Paths.Build("stubs/Device", "Device.dll");
             var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --data \"" + data + "\"")
@@ -188,6 +194,10 @@ namespace VELTEZA.Tests
                 UseShellExecute = false
             };
             info.Environment["VELTEZA_PORTAL"] = portal.Url;
+            if (locale != null)
+            {
+                info.Environment["LANG"] = locale;
+            }
             using (var device = Process.Start(info))
             {
                 var output = device.StandardOutput.ReadToEndAsync();

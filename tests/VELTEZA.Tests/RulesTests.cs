@@ -1,8 +1,9 @@
+using Xamarin.Forms;
 using Xunit;
 
 namespace VELTEZA.Tests
 {
-    /// <summary>The rules that the dashboard's outstanding-bill block rests on.</summary>
+    /// <summary>The rules that the dashboard's outstanding-bill block and banners rest on.</summary>
     public class RulesTests
     {
         static CommonViewModelForOutStanding Outstanding(string dueDate)
@@ -29,6 +30,16 @@ namespace VELTEZA.Tests
             Assert.Equal(shown, vm.SetDueDate);
             Assert.Equal("Dec-2026", vm.SetBillMonth);
             Assert.Equal("2296.00", vm.SetAmount);
+        }
+
+        [Fact]
+        public void ReusedBannerItemShowsKnowMoreAgainForABannerWithALink()
+        {
+            Headless.Init();
+            var item = new GalaryViewItem { BindingContext = new BannerView { ImageSource = "banner_three.png" } };
+            Assert.False(item.FindByName<StackLayout>("lytInfo").IsVisible);
+            item.BindingContext = new BannerView { ImageSource = "1.png", ImageClick = "https://consumer-portal.example/offer" };
+            Assert.True(item.FindByName<StackLayout>("lytInfo").IsVisible);
         }
     }
 }
