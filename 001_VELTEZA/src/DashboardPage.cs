@@ -330,9 +330,9 @@ namespace VELTEZA
                         {
                         }
                         // The minor threshold is the constant 20, not the minor part of the server
-                        // version. Only the server's major part is read. Example: server "4.x" and
-                        // app "3.19" prompt, but app "3.20" does not.
-                        if (appVersionMajor <= sapVersion && appVersionMinor < appVersion)
+                        // version. Only the server's major part is read. Example: server "4.x"
+                        // prompts app "3.25" and "4.19", but not app "4.20".
+                        if (appVersionMajor < sapVersion || (appVersionMajor == sapVersion && appVersionMinor < appVersion))
                         {
                             if (obj.Item1.FlagUpdate.Equals("X"))
                             {
@@ -1764,9 +1764,7 @@ namespace VELTEZA
 
                     try
                     {
-                        // A parse failure here leaves the remaining values at 0. With appVersion 0
-                        // the check below can never pass, because appVersionMinor < 0 is never
-                        // true for a parsed minor.
+                        // A parse failure here leaves the remaining values at 0.
                         sapVersion = Convert.ToInt32(versionValue.Split('.')[0]);
                         appVersion = Convert.ToInt32(versionValue.Split('.')[1]);
                         appVersionMajor = Convert.ToInt32(versionNumber.Split('.')[0]);
@@ -1775,10 +1773,7 @@ namespace VELTEZA
                     catch (Exception e)
                     {
                     }
-                    // The major and minor parts are compared separately, not as one version.
-                    // Example: server "3.5" and app "2.7" give 2 <= 3 but 7 < 5 is false, so no
-                    // prompt is shown even though the app is older.
-                    if (appVersionMajor <= sapVersion && appVersionMinor < appVersion)
+                    if (appVersionMajor < sapVersion || (appVersionMajor == sapVersion && appVersionMinor < appVersion))
                     {
                         try
                         {

@@ -55,6 +55,10 @@ namespace VELTEZA.Tests
                 Assert.Single(Regex.Matches(s[0], "alert \"Alert!\": A new version of the app is available"));
                 Assert.Contains("another app: android.intent.action.VIEW market://details?id=com.ixvera", s[1]);
             }
+            using (var major = Portal.Edited(json => json.Replace("\"Version\": \"1.0\"", "\"Version\": \"2.0\"")))
+            {
+                Assert.Contains("alert \"Alert!\": A new version of the app is available", Phone.Run(major, Phone.LoggedIn(portal)));
+            }
         }
 
         [Fact]
