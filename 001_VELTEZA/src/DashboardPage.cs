@@ -1070,8 +1070,6 @@ namespace VELTEZA
                 // The query string sends mobileno and imei as literal quote pairs rather than
                 // values.
                 var result = await WebServices.FetchSmartMeter(("ca=" + ca + "&mobileno=\"\"&imei=\"\""), URLS.BaseURL_Test_SmartMeter, URLS.FetchSmartMeter);
-                // HideLoading runs only when the call returns. An exception skips it and the catch
-                // does not hide the loader.
                 UserDialogs.Instance.HideLoading();
                 if (result != null)
                 {
@@ -1106,6 +1104,7 @@ namespace VELTEZA
             }
             catch(Exception e)
             {
+                UserDialogs.Instance.HideLoading();
                 return new Tuple<bool, ClsSmartMeter>(false, null);
             }
         }

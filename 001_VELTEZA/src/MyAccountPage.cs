@@ -390,6 +390,7 @@ namespace VELTEZA
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
                 return new Tuple<bool, ClsSmartMeter>(false, null);
             }
 
@@ -682,6 +683,7 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 if (DashboardPage.Lang == "hi")
                 {
                     await DisplayAlert("चेतावनी", "बकाया विवरण नहीं मिला", "ठीक है");

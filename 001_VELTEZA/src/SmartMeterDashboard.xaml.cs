@@ -73,7 +73,7 @@ namespace VELTEZA
 
                 string json = await WebServices.SmartPrepaidRecharge("ca=" + caNumber + "&meter=" + meterNumber, URLS.BaseURL_Test_SmartMeter, URLS.SMDisplayPrepaid);
                 // Runs before the result is checked, so the loading dialog closes whether or not
-                // data came back. If the call throws, the dialog is not hidden on this path.
+                // data came back.
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 if (!string.IsNullOrEmpty(json))
                 {
@@ -100,6 +100,7 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 if (DashboardPage.Lang == "hi")
                 {
                     Acr.UserDialogs.ToastConfig t = new Acr.UserDialogs.ToastConfig("कोई डेटा नहीं मिला") { BackgroundColor = System.Drawing.Color.Red, MessageTextColor = System.Drawing.Color.White };

@@ -37,7 +37,7 @@ namespace VELTEZA
                  
                
                 // The loader is hidden before the response is checked so both branches start with
-                // it closed. On an exception before this line, the catch block does not hide it.
+                // it closed.
                 UserDialogs.Instance.HideLoading();
                 // Only a null response reaches the "no data" branch. A non-null response with no
                 // matching items leaves the default notice without a toast.
@@ -98,6 +98,7 @@ namespace VELTEZA
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
                 if (DashboardPage.Lang == "hi")
                 {
                     var toast = new ToastConfig("कोई डेटा नहीं मिला")
