@@ -158,13 +158,13 @@ namespace VELTEZA
 
         private void BtnConsumption_Clicked(object sender, EventArgs e)
         {
-            // CaNumber must parse as Int64 or this throws before validation runs. The fixed offset
-            // is applied before the value goes into the URL, e.g. 100000 becomes 47771.
-            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
+            // Validation runs first, so a page without a meter never parses its empty CaNumber. The
+            // fixed offset is applied before the value goes into the URL, e.g. 100000 becomes 47771.
             if (!Validation())
             {
                 return;
             }
+            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
             Uri dd = new Uri(URLS.Smartmeter + orignalCA);
             Navigation.PushAsync(new WebViewPage(URLS.Smartmeter + orignalCA));
         }
@@ -173,17 +173,21 @@ namespace VELTEZA
         /// </summary>
         private void BtnAlerts_Clicked(object sender, EventArgs e)
         {
+            if (string.IsNullOrEmpty(CaNumber))
+            {
+                return;
+            }
             string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
             var url1 = new Uri(URLS.UnbillCons + orignalCA);
             Navigation.PushAsync(new WebViewPage(URLS.UnbillCons + orignalCA));
         }
         private void BtnOutage_Clicked(object sender, EventArgs e)
         {
-            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
             if (!Validation())
             {
                 return;
             }
+            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
             Navigation.PushAsync(new WebViewPage(URLS.MidnightDet + orignalCA));
         }
 
@@ -238,6 +242,10 @@ namespace VELTEZA
         {
             // No offset is added here, so this portal gets the CA number unchanged apart from
             // being converted to Int64, which drops leading zeros.
+            if (string.IsNullOrEmpty(CaNumber))
+            {
+                return;
+            }
             string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber));
             Navigation.PushAsync(new WebViewPage(URLS.MDMWebPortal + orignalCA));
         }
