@@ -38,7 +38,7 @@ namespace VELTEZA
                     var register = DependencyService.Get<IPreferences>().GetSMPRegistration();
                     if (!register)
                     {
-                        await AuthenticateAsyncHttpClient(username, pwd, MobileNumber);
+                        return await AuthenticateAsyncHttpClient(username, pwd, MobileNumber);
                     }
                     return true;
                 }

@@ -23,6 +23,17 @@ namespace VELTEZA.Tests
         }
 
         [Fact]
+        public void FailedSmpRegistrationIsReportedOnTheDashboard()
+        {
+            using (var other = Portal.Edited(json => json.Replace("\"Application\": \"com.consumerapp\"", "\"Application\": \"com.otherapp\"")))
+            {
+                var dashboard = Phone.Last(Phone.Login(other, Phone.NewData(), Phone.Mobile));
+                Assert.Contains("page DashboardPage", dashboard);
+                Assert.Contains("alert \"Alert!\": Connection Failed", dashboard);
+            }
+        }
+
+        [Fact]
         public void WrongOtpIsRefused()
         {
             var data = Phone.NewData();
