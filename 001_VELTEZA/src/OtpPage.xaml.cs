@@ -513,8 +513,8 @@ namespace VELTEZA
                     return;
                 }
 
-                // Registration and the move to the dashboard happen only when the device is not
-                // already registered.
+                // Registration happens only when the device is not already registered; the move to
+                // the dashboard happens either way.
                 if (!DependencyService.Get<IPreferences>().GetSMPRegistration())
                 {
                     string rPIId = string.Empty;
@@ -571,9 +571,9 @@ namespace VELTEZA
                     {
                         DependencyService.Get<IPreferences>().SetSMPRegistration(false);
                     }
-
-                    NavigateToDashboard();
                 }
+
+                NavigateToDashboard();
             }
             catch (Exception ex)
             {

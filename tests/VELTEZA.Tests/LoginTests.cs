@@ -34,6 +34,18 @@ namespace VELTEZA.Tests
         }
 
         [Fact]
+        public void ARegisteredPhoneLoggingInAgainOpensTheShell()
+        {
+            // The CA lookup fails, so the next start asks for the OTP again on the registered phone.
+            using (var other = Portal.Edited(json => json.Replace("\"Mobiles\": [\"9123456780\"]", "\"Mobiles\": null")))
+            {
+                var data = Phone.NewData();
+                Assert.Contains("page DashboardPage", Phone.Last(Phone.Login(other, data, Phone.Mobile)));
+                Assert.Contains("page DashboardPage", Phone.Last(Phone.Login(other, data, Phone.Mobile)));
+            }
+        }
+
+        [Fact]
         public void WrongOtpIsRefused()
         {
             var data = Phone.NewData();
