@@ -277,6 +277,7 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 if (DashboardPage.Lang == "hi")
                 {
                     await DisplayAlert("चेतावनी", "ऐप में कुछ तकनीकी / नेटवर्क समस्या है, कृपया कुछ समय बाद प्रयास करें।", "ठीक है");
@@ -577,8 +578,16 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
-                // Any failure here only hides the loading dialog. The page stays where it is.
+                // A failure here hides the loading dialog and says so. The page stays where it is.
                 UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "ऐप में कुछ तकनीकी / नेटवर्क समस्या है, कृपया कुछ समय बाद प्रयास करें।", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "There is some technical/network issue in the app, please try after some time.", "OK");
+                }
             }
         }
 
