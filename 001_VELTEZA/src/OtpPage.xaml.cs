@@ -77,9 +77,9 @@ namespace VELTEZA
                 }
                 else
                 {
-                    // Once 15 minutes have passed, the gate goes back to 0 and then straight to 1
-                    // below. This tap does not itself send a code.
-                    resendCount = 0;
+                    // Once 15 minutes have passed, this tap requests a new code and the gate stays
+                    // at 1.
+                    ButtonClicked(this, null);
                 }
             }
             resendCount = 1;
@@ -219,9 +219,9 @@ namespace VELTEZA
                     stackOtpCreation.IsVisible = false;
                     edtOne.Focus();
 
-                    // The stopwatch is started, not restarted. Repeated successful requests add to
-                    // the same elapsed time.
-                    mStopWatch.Start();
+                    // The stopwatch is restarted, so each successful request starts the 15 minutes
+                    // again.
+                    mStopWatch.Restart();
                     Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                     {
 
@@ -232,7 +232,7 @@ namespace VELTEZA
 
                         // Time is the value the resend handler compares against 15.
                         Time = mStopWatch.Elapsed.Minutes.ToString();
-                        if (labeltime.Text.Equals("15:0"))
+                        if (mStopWatch.Elapsed.TotalMinutes >= 15)
                         {
                             mStopWatch.Stop();
                         }
