@@ -147,7 +147,7 @@ namespace VELTEZA
                 {
                     finalURI = HostName + "/" + resourceUri + "/" + filter;
                 }
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(
                     "Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(
                         string.Format("{0}:{1}", Username, Password))));
@@ -198,7 +198,7 @@ namespace VELTEZA
                 {
                     finalURI = HostName + "/" + resourceUri + "/" + filter;
                 }
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(
                     "Basic", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(
                         string.Format("{0}:{1}", Username, Password))));
