@@ -77,9 +77,9 @@ namespace VELTEZA
                 }
                 else
                 {
-                    // Once 15 minutes have passed, the gate goes back to 0 and then straight to 1
-                    // below. This tap does not itself send a code.
-                    resendCount = 0;
+                    // Once 15 minutes have passed, this tap requests a new code and the gate stays
+                    // at 1.
+                    ButtonClicked(this, null);
                 }
             }
             resendCount = 1;
@@ -219,9 +219,9 @@ namespace VELTEZA
                     stackOtpCreation.IsVisible = false;
                     edtOne.Focus();
 
-                    // The stopwatch is started, not restarted. Repeated successful requests add to
-                    // the same elapsed time.
-                    mStopWatch.Start();
+                    // The stopwatch is restarted, so each successful request starts the 15 minutes
+                    // again.
+                    mStopWatch.Restart();
                     Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                     {
 
@@ -232,7 +232,7 @@ namespace VELTEZA
 
                         // Time is the value the resend handler compares against 15.
                         Time = mStopWatch.Elapsed.Minutes.ToString();
-                        if (labeltime.Text.Equals("15:0"))
+                        if (mStopWatch.Elapsed.TotalMinutes >= 15)
                         {
                             mStopWatch.Stop();
                         }
@@ -277,6 +277,7 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 if (DashboardPage.Lang == "hi")
                 {
                     await DisplayAlert("चेतावनी", "ऐप में कुछ तकनीकी / नेटवर्क समस्या है, कृपया कुछ समय बाद प्रयास करें।", "ठीक है");
@@ -513,8 +514,8 @@ namespace VELTEZA
                     return;
                 }
 
-                // Registration and the move to the dashboard happen only when the device is not
-                // already registered.
+                // Registration happens only when the device is not already registered; the move to
+                // the dashboard happens either way.
                 if (!DependencyService.Get<IPreferences>().GetSMPRegistration())
                 {
                     string rPIId = string.Empty;
@@ -571,14 +572,22 @@ namespace VELTEZA
                     {
                         DependencyService.Get<IPreferences>().SetSMPRegistration(false);
                     }
-
-                    NavigateToDashboard();
                 }
+
+                NavigateToDashboard();
             }
             catch (Exception ex)
             {
-                // Any failure here only hides the loading dialog. The page stays where it is.
+                // A failure here hides the loading dialog and says so. The page stays where it is.
                 UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "ऐप में कुछ तकनीकी / नेटवर्क समस्या है, कृपया कुछ समय बाद प्रयास करें।", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "There is some technical/network issue in the app, please try after some time.", "OK");
+                }
             }
         }
 
