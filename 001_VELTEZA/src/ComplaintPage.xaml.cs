@@ -87,6 +87,8 @@ namespace VELTEZA
             edtRemark.Text = "";
             lytImage.IsVisible = false;
             gridMeterValue.IsVisible = false;
+            resizedPhoto = null;
+            img1.Source = null;
             SetCAPickerNumber();
         }
 
@@ -395,6 +397,7 @@ namespace VELTEZA
                     stream.CopyTo(memoryStream);
                     photoBytes = memoryStream.ToArray();
                 }
+                stream.Dispose();
 
                 // On iOS the photo is kept at the size the camera plugin returned; on other
                 // platforms it is resized through ICompress to 230 by 300 before display and
@@ -676,7 +679,7 @@ namespace VELTEZA
 
                 // The sub-type is matched by its display text (Priokx) in the list that last
                 // filled the sub-type picker. If no row matches, FirstOrDefault returns null, the
-                // next lines throw, and the outer catch drops the submission without any message.
+                // next lines throw, and the outer catch says the complaint type is not available.
                 var _subPrio = _listCompSubType.Where(temp => temp.Priokx.Equals(pkrCompSubType.SelectedItem.ToString()));
 
                 var json = new ClsNotificationPayload();
@@ -833,6 +836,17 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang.Equals("hi"))
+                {
+                    await DisplayAlert("चेतावनी", "शिकायत प्रकार उपलब्ध नहीं है।",
+                        "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Complaints Type is not available",
+                        "OK");
+                }
             }
         }
 

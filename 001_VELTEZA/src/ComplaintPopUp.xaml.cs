@@ -270,6 +270,7 @@ namespace VELTEZA
                 stream.CopyTo(memoryStream);
                 bytes = memoryStream.ToArray();
             }
+            stream.Dispose();
             // iOS keeps the full-size bytes. Other platforms resize to 230 by 300 through the
             // ICompress service. resizedPhoto is what validation checks and what gets uploaded.
             if (Device.OS == TargetPlatform.iOS)
@@ -477,8 +478,8 @@ namespace VELTEZA
         }
 
         /// <summary>
-        /// The whole submit runs inside a catch-all. A failure after ShowLoading, but before
-        /// HideLoading, would leave the loading dialog on screen.
+        /// The whole submit runs inside a catch-all, which hides the loading dialog and says the
+        /// complaint type is not available.
         /// </summary>
         async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
@@ -666,7 +667,15 @@ namespace VELTEZA
             }
             catch (Exception)
             {
-
+                UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "शिकायत प्रकार उपलब्ध नहीं है।", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Complaints Type is not available", "OK");
+                }
             }
 
         }

@@ -121,6 +121,24 @@ namespace VELTEZA.Tests
         }
 
         [Fact]
+        public void ReadingComplaintOnThePageAsksForANewPhotoForTheNextOne()
+        {
+            string photo = Path.Combine(Phone.NewData(), "meter.png");
+            File.WriteAllBytes(photo, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAD0lEQVR42mP4gAMwDC0JAFTitAEFRmaZAAAAAElFTkSuQmCC"));
+            using (var edited = Portal.Edited(json => json))
+            {
+                var screens = Account(edited, "060000000038", "tap btnComplaint", "pick pkrComplaint Reading/Billing/Meter Complaints",
+                    "pick pkrComplaintType Reading Request/Wrong Reading", "pick pkrCompSubType Wrong Reading", "type edtActualReading 17400",
+                    "type edtMDI 2", "type edtRemark Reading too high", "photo " + photo, "tap btnCamera", "tap btnSubmit", "answer OK",
+                    "pick pkrComplaint Reading/Billing/Meter Complaints", "pick pkrComplaintType Reading Request/Wrong Reading",
+                    "pick pkrCompSubType No Reading", "type edtActualReading 17500", "type edtMDI 3", "type edtRemark Not read", "tap btnSubmit")[0];
+                Assert.Contains("Notification has been created successfully", Phone.After(screens, "tap btnSubmit"));
+                Assert.DoesNotContain("image img1 (picture)", Phone.After(screens, "pick pkrCompSubType No Reading"));
+                Assert.Contains("alert \"Alert!\": Please Capture Image", Phone.Last(screens));
+            }
+        }
+
+        [Fact]
         public void EBillGoesToTheEmailOnRecordAndUpdateContactRegistersAValidEmail()
         {
             using (var edited = Portal.Edited(json => json))
