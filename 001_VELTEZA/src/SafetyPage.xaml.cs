@@ -208,6 +208,7 @@ namespace VELTEZA
                 streamone.CopyTo(memoryStream);
                 compressedArray = memoryStream.ToArray();
             }
+            streamone.Dispose();
             // Rejects anything over 2097153 bytes, so a photo of exactly 2 MB plus one byte still
             // passes; the check runs on the raw stream bytes before any resize.
             if (compressedArray.Length > 2097153)
@@ -338,8 +339,8 @@ namespace VELTEZA
         }
         /// <summary>
         /// Order: form validation, then location permission on Android, then network and GPS
-        /// checks, then position, then upload. Each failed step ends the handler before the loading
-        /// dialog is shown.
+        /// checks, then position, then upload. Each failed check ends the handler before the loading
+        /// dialog is shown; a failed position fix hides it again.
         /// </summary>
         private async void Submit_Clicked(object sender, EventArgs e)
         {
@@ -379,8 +380,26 @@ namespace VELTEZA
 
             }
             // Waits up to 10 seconds; if no position comes back, Lat and Lng stay empty strings
-            // and the report is still posted.
-            var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10d));
+            // and the report is still posted. A timeout hides the loading dialog and reports the
+            // post as failed.
+            Plugin.Geolocator.Abstractions.Position position = null;
+            try
+            {
+                position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10d));
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "समस्या दर्ज असफल हुआ", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Issue Posted Failed.", "OK");
+                }
+                return;
+            }
             if (position != null)
             {
                 // ToString uses the current culture, so the decimal separator follows the device
@@ -392,8 +411,6 @@ namespace VELTEZA
             // bare '+' would be read back as a space; '/' and '=' are left as they are.
             string Attachment1 = Convert.ToBase64String(resizedPhoto).Replace("+", "%2B");
             var response = await WebServices.Safety_Post_Issue("", edtDescription.Text, edtEmail.Text, edtRemark.Text, Attachment1, Lat, Lng);
-            // The loading dialog closes only when the post returns; if something above throws, it
-            // stays on screen.
             UserDialogs.Instance.HideLoading();
             // Success is any response containing "TRUE", matched case-sensitively anywhere in the
             // text.
@@ -468,7 +485,7 @@ namespace VELTEZA
                 return false;
             }
 
-            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             Match match = regex.Match(edtEmail.Text);
             if (!match.Success)
             {

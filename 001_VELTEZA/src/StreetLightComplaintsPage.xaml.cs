@@ -122,7 +122,7 @@ namespace VELTEZA
 
         /// <summary>
         /// async void is called from the constructor, so the page appears before the pole numbers
-        /// arrive. Failures are only visible as an empty picker.
+        /// arrive. A failure leaves the picker empty and says no pole number is available.
         /// </summary>
         async void GettingPoleType()
         {
@@ -176,8 +176,8 @@ namespace VELTEZA
                 {
                     listPoleType = new List<ClsPoleType>();
                     // Each item is a '#'-separated record and is expected to have at least six
-                    // fields. A shorter record throws IndexOutOfRange, which the catch below
-                    // swallows. Any items already parsed are then never added to the picker.
+                    // fields. A shorter record throws IndexOutOfRange into the catch below. Any
+                    // items already parsed are then never added to the picker.
                     foreach (var item in reslut.@string)
                     {
                         var cls = new ClsPoleType();
@@ -217,6 +217,14 @@ namespace VELTEZA
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "पोल संख्या उपलब्ध नहीं है।", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Pole Number is Not Available.", "OK");
+                }
             }
         }
 
@@ -436,6 +444,7 @@ namespace VELTEZA
                 stream.CopyTo(memoryStream);
                 filebytes2 = memoryStream.ToArray();
             }
+            stream.Dispose();
             // The threshold compares the raw bytes before any resizing. 2097153 is 2 * 1024 * 1024
             // + 1, so a file of exactly 2 MiB plus one byte still passes and only larger ones are
             // rejected.
@@ -547,7 +556,8 @@ namespace VELTEZA
                     UserDialogs.Instance.ShowLoading("Please Wait..");
                 }
                 // This is a fresh fix taken at submit time with a 10 second timeout. A timeout
-                // throws into the outer catch, which hides the loading dialog.
+                // throws into the outer catch, which hides the loading dialog and reports the
+                // failure.
                 var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10));
                 if (position != null)
                 {
@@ -645,6 +655,14 @@ namespace VELTEZA
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "शिकायत दर्ज करने में विफल .. कृपया फिर से कोशिश करें", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Complaint Posted Failed.. Please Try Again", "OK");
+                }
             }
         }
         /// <summary>

@@ -36,9 +36,23 @@ namespace VELTEZA.Tests
         public void SafetyReportNeedsDescriptionAndValidEmail()
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap btnSafety", "tap btnSubmit", "answer OK",
-                "type edtDescription Wire hanging low", "type edtEmail ram@mail", "tap btnSubmit");
+                "type edtDescription Wire hanging low", "type edtEmail ram@mail", "tap btnSubmit", "answer OK",
+                "type edtEmail ram@mail.online", "tap btnSubmit");
             Assert.Contains("alert \"Alert!\": Please Enter Description", screens);
-            Assert.Contains("alert \"Alert!\": Enter valid email id", Phone.Last(screens));
+            Assert.Contains("alert \"Alert!\": Enter valid email id", screens);
+            Assert.Contains("alert \"Alert!\": Please enter remarks", Phone.Last(screens));
+        }
+
+        [Fact]
+        public void SafetyReportWithoutFixHidesTheLoaderAndSaysItFailed()
+        {
+            var data = Phone.LoggedIn(portal);
+            var last = Phone.Last(Phone.Run(portal, data, "tap btnClosePopUp", "gps nofix", "tap btnSafety",
+                "type edtDescription Wire hanging low", "type edtEmail ram@mail.com", "type edtRemark Near the school",
+                "photo " + Photo(data), "tap btnAttachGallary", "tap btnSubmit"));
+            Assert.Contains("alert \"Alert!\": Issue Posted Failed.", last);
+            Assert.Contains("entry edtEmail []: ram@mail.com", last);
+            Assert.DoesNotContain("loading:", last);
         }
 
         [Fact]
@@ -68,6 +82,16 @@ namespace VELTEZA.Tests
                 "pick pkrPoleTypeImg PCC_LED", "pick pkrPoleType LKO-SL-0102 Opp City Public School", "type edtRemark School gate",
                 "photo " + Photo(data), "tap btnCamera", "gps nofix", "tap btnSubmit"));
             Assert.Contains("page StreetLightComplaintsPage", last);
+            Assert.Contains("alert \"Alert!\": Complaint Posted Failed.. Please Try Again", last);
+            Assert.DoesNotContain("loading:", last);
+        }
+
+        [Fact]
+        public void StreetLightWithoutFixSaysNoPoleNumberIsAvailable()
+        {
+            var last = Phone.Last(Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "gps nofix", "tap btnStreetLight"));
+            Assert.Contains("picker pkrPoleType []: \n", last);
+            Assert.Contains("alert \"Alert!\": Pole Number is Not Available.", last);
             Assert.DoesNotContain("loading:", last);
         }
 
