@@ -268,7 +268,7 @@ namespace VELTEZA
                         string Can = DependencyService.Get<IPreferences>().GetCANumber();
                         string resp = await WebServices.GetEmployeeData(this.entryEmpId.Text,mobileNumber);
                         // Hidden before any alert so the loading overlay does not sit over the
-                        // dialog. An exception from the call skips this line.
+                        // dialog. An exception from the call skips this line; the catch hides it.
                         UserDialogs.Instance.HideLoading();
                         if (resp == null)
                         {
@@ -336,6 +336,7 @@ namespace VELTEZA
             {
                 // Any exception in the lookup, including a failed split, ends in this generic
                 // localized alert.
+                UserDialogs.Instance.HideLoading();
                 if (DashboardPage.Lang == "hi")
                 {
                     await this.DisplayAlert("चेतावनी", "कुछ गलत हो गया। कृपया पुन: प्रयास करें।", "ठीक है");
@@ -376,8 +377,8 @@ namespace VELTEZA
                     }
 
                     byte[] ImageFotoBase64;
-                    // Malformed base64 throws a FormatException, which the empty catch swallows,
-                    // keeping the placeholder.
+                    // Malformed base64 throws a FormatException into the catch, keeping the
+                    // placeholder.
                     ImageFotoBase64 = Convert.FromBase64String(resp);
                     // The byte array is captured, so a fresh stream is made each time the image
                     // source is loaded.
@@ -391,6 +392,15 @@ namespace VELTEZA
             }
             catch (Exception e)
             {
+                UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await this.DisplayAlert("चेतावनी", "कुछ गलत हो गया। कृपया पुन: प्रयास करें।", "ठीक है");
+                }
+                else
+                {
+                    await this.DisplayAlert("Alert!", "Sorry, Something Went Wrong", "OK");
+                }
             }
         }
 

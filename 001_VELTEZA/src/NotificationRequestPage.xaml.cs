@@ -76,8 +76,8 @@ namespace VELTEZA
                 if (!string.IsNullOrEmpty(result))
                 {
                     // The reply is '#'-separated: "Valid", type, subtype, status. With fewer than
-                    // four fields the indexing throws, the catch below swallows it, and the result
-                    // grid is left as it was.
+                    // four fields the indexing throws, the catch below shows the error, and the
+                    // result grid is left as it was.
                     var splitArray = result.Split('#');
                     // A non-empty reply whose first field is not "Valid" changes nothing and shows
                     // no alert.
@@ -125,6 +125,15 @@ namespace VELTEZA
             }
             catch (Exception)
             {
+                UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    await DisplayAlert("चेतावनी", "कुछ गलत हो गया। कृपया पुन: प्रयास करें।", "ठीक है");
+                }
+                else
+                {
+                    await DisplayAlert("Alert!", "Something Went Wrong \nPlease try again.", "OK");
+                }
             }
         }
 
@@ -178,7 +187,7 @@ namespace VELTEZA
             const int NOTIFICATION_LENGTH = 12;
             if (edtNotifNumber.Text.Length > NOTIFICATION_LENGTH)
             {
-                edtNotifNumber.Text = e.OldTextValue;
+                edtNotifNumber.Text = e.OldTextValue ?? "";
             }
         }
 

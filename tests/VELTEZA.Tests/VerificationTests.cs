@@ -31,6 +31,19 @@ namespace VELTEZA.Tests
         }
 
         [Fact]
+        public void EmployeePhotoThatCannotBeReadSaysSomethingWentWrong()
+        {
+            using (var edited = Portal.Edited(json => json.Replace("\"EmpNo\": \"10234\", \"Photo\": \"iVBOR", "\"EmpNo\": \"10234\", \"Photo\": \"#iVBOR")))
+            {
+                var last = Phone.Last(Phone.Run(edited, Phone.LoggedIn(edited), "tap btnClosePopUp", "tap btnEmpVerification",
+                    "type entryEmpId EMP10234", "tap btnViewDetails"));
+                Assert.Contains("label lblEmpName: Suresh Chandra Yadav", last);
+                Assert.Contains("alert \"Alert!\": Sorry, Something Went Wrong", last);
+                Assert.DoesNotContain("loading:", last);
+            }
+        }
+
+        [Fact]
         public void UnknownAndShortEmployeeIdsAreInvalidInHindi()
         {
             var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap HinLang", "tap btnEmpVerification",
@@ -59,8 +72,9 @@ namespace VELTEZA.Tests
 
             var number = reply.Groups[2].Value;
             screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "menu Notification Request Status",
-                "tap btnSearch", "answer OK", "type edtNotifNumber " + number, "tap btnSearch");
+                "tap btnSearch", "answer OK", "type edtNotifNumber 3000000001011", "type edtNotifNumber " + number, "tap btnSearch");
             Assert.Contains("alert \"Alert!\": Please enter notification number", Phone.After(screens, "tap btnSearch"));
+            Assert.Contains("entry edtNotifNumber [Notification Number]: \n", Phone.After(screens, "type edtNotifNumber 3000000001011"));
             var status = Phone.Last(screens);
             Assert.Contains("label lblNumber: " + number, status);
             Assert.Contains("label lblStatus: Open", status);
