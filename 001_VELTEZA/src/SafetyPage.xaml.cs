@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -404,8 +405,8 @@ namespace VELTEZA
             {
                 // ToString uses the current culture, so the decimal separator follows the device
                 // locale.
-                Lat = position.Latitude.ToString();
-                Lng = position.Longitude.ToString();
+                Lat = position.Latitude.ToString(CultureInfo.InvariantCulture);
+                Lng = position.Longitude.ToString(CultureInfo.InvariantCulture);
             }
             // Only '+' is percent-encoded because the base64 text is sent as a form value, where a
             // bare '+' would be read back as a space; '/' and '=' are left as they are.

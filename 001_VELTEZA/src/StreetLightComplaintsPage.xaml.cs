@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
@@ -162,8 +163,8 @@ namespace VELTEZA
                 var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10));
                 if (position != null)
                 {
-                    Lat = position.Latitude.ToString();
-                    Lng = position.Longitude.ToString();
+                    Lat = position.Latitude.ToString(CultureInfo.InvariantCulture);
+                    Lng = position.Longitude.ToString(CultureInfo.InvariantCulture);
 
                 }
 
@@ -561,8 +562,8 @@ namespace VELTEZA
                 var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(10));
                 if (position != null)
                 {
-                    Lat = position.Latitude.ToString();
-                    Lng = position.Longitude.ToString();
+                    Lat = position.Latitude.ToString(CultureInfo.InvariantCulture);
+                    Lng = position.Longitude.ToString(CultureInfo.InvariantCulture);
                 }
                 // Only '+' is percent-encoded, so the string can go in a form or URL body without
                 // '+' being read as a space. '/' and '=' are sent unchanged. resizedPhoto is

@@ -113,7 +113,7 @@ namespace ConsumerPortal
 
         static double? Coord(string s)
         {
-            return double.TryParse(s.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : null;
+            return double.TryParse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : null;
         }
 
         static string Outstanding(Consumer c)

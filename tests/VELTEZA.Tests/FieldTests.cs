@@ -60,7 +60,7 @@ namespace VELTEZA.Tests
         {
             var data = Phone.LoggedIn(portal);
             string photo = "photo " + Photo(data);
-            var screens = Phone.Run(portal, data, "tap btnClosePopUp", "pick pickerCA 060000000038", "gps 26.85 80.95", "tap btnStreetLight",
+            var screens = Phone.RunIn("de_DE.UTF-8", portal, data, "tap btnClosePopUp", "pick pickerCA 060000000038", "gps 26.85 80.95", "tap btnStreetLight",
                 "pick pkrPoleTypeImg IRON_LED", "pick pkrPoleType LKO-SL-0101 Near Hanuman Mandir", "type edtRemark Opposite temple",
                 photo, "tap btnCamera", "tap btnSubmit", "answer OK", photo, "tap btnAttachGalary");
             var page = Phone.After(screens, "tap btnStreetLight");
