@@ -127,8 +127,8 @@ namespace VELTEZA
                 string strcolor = string.Empty;
                 string labelName = string.Empty;
                 labelName = array.Adattats.ToString("MMM") + "-" + array.Adattats.ToString("yy");
-                // The colours cycle blue, yellow, green by position. From the 14th reading on,
-                // colorCount is past 12 and strcolor stays empty.
+                // The colours cycle blue, yellow, green by position; colorCount wraps after 12, so
+                // every reading gets one.
                 if (colorCount == 0)
                 {
                     strcolor = "#25B7DC";
@@ -187,7 +187,7 @@ namespace VELTEZA
                     Legend = labelName,
                     Value = (float)Convert.ToDouble(array.Dummy5)
                 });
-                colorCount++;
+                colorCount = (colorCount + 1) % 12;
             }
 
             // The bar is detached before its data changes and then added again, which forces a

@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Xamarin.Forms;
 using Xunit;
 
 namespace VELTEZA.Tests
@@ -71,6 +73,16 @@ namespace VELTEZA.Tests
             var screens = Account(portal, "060000000038", "tap btnConsumptionHistory", "wait 2000", "back", "menu Sync", "wait 1000",
                 "pick pickerCA 110000004512", "pick pickerCA 060000000038", "wait 1000", "tap btnConsumptionHistory", "wait 2000", "back", "tap btnConsumptionHistory", "wait 2000")[0];
             Assert.Equal(6, Rows(Phone.Last(screens), "lstvConsumption"));
+        }
+
+        [Fact]
+        public void ConsumptionGraphColoursEveryBar()
+        {
+            Headless.Init();
+            var view = new ConsumptionView();
+            view.GetBarchartValue(Enumerable.Range(0, 14).Select(i => new ClsConsumptionNew { Adattats = new DateTime(2025, 10, 1).AddMonths(i), Dummy5 = "100" }).ToList());
+            var bars = ((CustomBar)view.FindByName<StackLayout>("lytMain").Children.Single())._BarValue;
+            Assert.Equal(new[] { "#25B7DC", "#E9C41A" }, bars.Skip(12).Select(b => b.Color));
         }
 
         [Fact]
