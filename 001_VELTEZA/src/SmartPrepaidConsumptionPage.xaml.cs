@@ -16,8 +16,8 @@ namespace VELTEZA
         /// </summary>
         int counterForDays;
         /// <summary>
-        /// Number of month steps. Factor_SelectedIndexChanged moves the month picker forward by
-        /// this count.
+        /// Number of month steps. Factor_SelectedIndexChanged counts up; the month picker is not
+        /// moved by it.
         /// </summary>
         int counterForMonths;
         /// <summary>
@@ -329,8 +329,7 @@ namespace VELTEZA
                         }
 
                         // Raises Factor_SelectedIndexChanged, which with lytMonth visible
-                        // increments counterForMonths and moves the month picker forward by that
-                        // count.
+                        // fetches again for the picker month.
                         picSelectFactor.SelectedIndex = saveSelectIndex;
                     }
                     else
@@ -1172,17 +1171,17 @@ namespace VELTEZA
 
                 if (lytMonth.IsVisible)
                 {
-                    // The counter grows with each factor change. The month moves forward by the
-                    // new total, not by 1: the first change adds 1 month, the second adds 2.
+                    // The month date is not moved here; the shown month is fetched.
                     counterForMonths++;
                     var YearAdd = Convert.ToInt32(counterForMonths);
-                    pkrToDate.Date = pkrToDate.Date.AddMonths(YearAdd);
 
                     int m1 = DateTime.Now.Date.Month;
                     int m2 = pkrToDate.Date.Month;
-                    // Only the month number is compared, so the same month of another year also
-                    // disables Next.
-                    if (m1 == m2)
+
+                    int y1 = DateTime.Now.Date.Year;
+                    int y2 = pkrToDate.Date.Year;
+
+                    if (m1 == m2 && y1 == y2)
                     {
                         NextBtn.IsEnabled = false;
                         GetDataFromServiceMonthly(pkrToDate.Date, SelectedFactorItem);
@@ -1308,10 +1307,11 @@ namespace VELTEZA
                             int m1 = DateTime.Now.Date.Month;
                             int m2 = pkrToDate.Date.Month;
 
-                            // Only month numbers are compared. Moving back from January gives
-                            // December, which is greater than the current month in most cases, so
-                            // no fetch happens then.
-                            if (m1 < m2)
+                            int y1 = DateTime.Now.Date.Year;
+                            int y2 = pkrToDate.Date.Year;
+
+                            // A month before the current one leaves Next usable.
+                            if (y2 < y1 || (y2 == y1 && m2 < m1))
                             {
                                 NextBtn.IsEnabled = true;
                             }
@@ -1359,22 +1359,18 @@ namespace VELTEZA
         }
 
         /// <summary>
-        /// When the picker loses focus its date snaps back to now. This can raise DateSelected and
-        /// trigger a fetch for today.
+        /// When the picker loses focus the day counter is reset; the picked date stays.
         /// </summary>
         void DailyPicker_UnFocused(object sender, FocusEventArgs e)
         {
-            (sender as DatePicker).Date = DateTime.Now;
             ResetsCounterDaily();
         }
 
         /// <summary>
-        /// Resets both counters as well as the date, so the next factor change moves forward from
-        /// the current month.
+        /// Resets both counters; the picked month stays.
         /// </summary>
         void MonthlyPicker_UnFocused(object sender, FocusEventArgs e)
         {
-            (sender as DatePicker).Date = DateTime.Now;
             ResetsCounterMonths();
             ResetsCounterDaily();
         }

@@ -159,6 +159,41 @@ namespace VELTEZA.Tests
             Assert.Contains("toast: No Data Found", Phone.Last(screens));
         }
 
+        /// <summary>A date picked in its dialog: the picker takes focus, gets the date, then loses focus as the dialog closes.</summary>
+        static void PickDate(DatePicker picker, DateTime date)
+        {
+            var controller = (IElementController)picker;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            picker.Date = date;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
+
+        [Fact]
+        public void SmartMeterConsumptionKeepsThePickedDayAndMonthAndPreviousLeavesNextUsable()
+        {
+            Headless.Init();
+            URLS.BaseURL_Test_SmartMeter = portal.Url + "/appweb/consumerdetails.asmx/";
+            var page = new SmartPrepaidConsumptionPage("060000000038", "5100234567");
+            var factor = page.FindByName<XPicker>("picSelectFactor");
+            var day = page.FindByName<DatePicker>("pkrFromDate");
+            var month = page.FindByName<DatePicker>("pkrToDate");
+            page.FindByName<CustomRadioButton>("radioSingle").Checked = true;
+            factor.SelectedIndex = 0;
+            PickDate(day, DateTime.Today.AddDays(-3));
+            Assert.Equal(DateTime.Today.AddDays(-3), day.Date);
+            page.FindByName<CustomRadioButton>("radioMultiple").Checked = true;
+            factor.SelectedIndex = 1;
+            Assert.Equal(DateTime.Today, month.Date);
+            PickDate(month, DateTime.Today.AddMonths(-11));
+            Assert.Equal(DateTime.Today.AddMonths(-11), month.Date);
+            ((IButtonController)page.FindByName<Button>("btnPrevious")).SendClicked();
+            Assert.Equal(DateTime.Today.AddMonths(-12), month.Date);
+            Assert.True(page.FindByName<Button>("NextBtn").IsEnabled);
+            factor.SelectedIndex = 0;
+            Assert.Equal(DateTime.Today.AddMonths(-12), month.Date);
+            Assert.True(page.FindByName<Button>("NextBtn").IsEnabled);
+        }
+
         [Fact]
         public void PayNowWithoutACASaysSo()
         {
