@@ -155,9 +155,9 @@ namespace VELTEZA
                     // while a factor is selected.
                     pkrFromDate.Date = DateTime.Now.Date;
 
-                    // The index is saved before the items are cleared. Clearing resets the
+                    // The item is saved before the items are cleared. Clearing resets the
                     // selection to -1.
-                    var saveSelectIndex = picSelectFactor.SelectedIndex;
+                    var saveSelectItem = picSelectFactor.SelectedItem;
 
                     if (picSelectFactor.SelectedIndex != -1)
                     {
@@ -205,9 +205,9 @@ namespace VELTEZA
                             picSelectFactor.Items.Add("Power Factor");
                         }
 
-                        // Restoring the index raises Factor_SelectedIndexChanged. With lytDate
+                        // Restoring the item raises Factor_SelectedIndexChanged. With lytDate
                         // visible, that handler fetches again for the picker date.
-                        picSelectFactor.SelectedIndex = saveSelectIndex;
+                        picSelectFactor.SelectedItem = saveSelectItem;
                     }
                     else
                     {
@@ -281,10 +281,9 @@ namespace VELTEZA
                     DailORMonthly = 30;
                     pkrToDate.Date = DateTime.Now.Date;
 
-                    // The index is taken from the three-item list of the previous mode. After the
-                    // list is rebuilt with two items, index 1 refers to Power Factor instead of
-                    // Demand.
-                    var saveSelectIndex = picSelectFactor.SelectedIndex;
+                    // The item is restored by its text, since the list is rebuilt with two items;
+                    // Demand is not among them, so it leaves no factor selected.
+                    var saveSelectItem = picSelectFactor.SelectedItem;
 
                     if (picSelectFactor.SelectedIndex != -1)
                     {
@@ -330,7 +329,7 @@ namespace VELTEZA
 
                         // Raises Factor_SelectedIndexChanged, which with lytMonth visible
                         // fetches again for the picker month.
-                        picSelectFactor.SelectedIndex = saveSelectIndex;
+                        picSelectFactor.SelectedItem = saveSelectItem;
                     }
                     else
                     {
