@@ -339,6 +339,15 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                if (DashboardPage.Lang == "hi")
+                {
+                    UserDialogs.Instance.Alert("खपत इतिहास प्राप्ति समस्या हो रही है।", "चेतावनी", "ठीक है");
+                }
+                else
+                {
+                    UserDialogs.Instance.Alert("Consumption History Fetching Problem", "Alert!", "OK");
+                }
             }
 
 
