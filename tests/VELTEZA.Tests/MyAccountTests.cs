@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Xamarin.Forms;
 using Xunit;
 
 namespace VELTEZA.Tests
@@ -71,6 +73,16 @@ namespace VELTEZA.Tests
             var screens = Account(portal, "060000000038", "tap btnConsumptionHistory", "wait 2000", "back", "menu Sync", "wait 1000",
                 "pick pickerCA 110000004512", "pick pickerCA 060000000038", "wait 1000", "tap btnConsumptionHistory", "wait 2000", "back", "tap btnConsumptionHistory", "wait 2000")[0];
             Assert.Equal(6, Rows(Phone.Last(screens), "lstvConsumption"));
+        }
+
+        [Fact]
+        public void ConsumptionGraphColoursEveryBar()
+        {
+            Headless.Init();
+            var view = new ConsumptionView();
+            view.GetBarchartValue(Enumerable.Range(0, 14).Select(i => new ClsConsumptionNew { Adattats = new DateTime(2025, 10, 1).AddMonths(i), Dummy5 = "100" }).ToList());
+            var bars = ((CustomBar)view.FindByName<StackLayout>("lytMain").Children.Single())._BarValue;
+            Assert.Equal(new[] { "#25B7DC", "#E9C41A" }, bars.Skip(12).Select(b => b.Color));
         }
 
         [Fact]
@@ -163,6 +175,41 @@ namespace VELTEZA.Tests
             var screens = Account(portal, "060000000038", "tap btnSmartMeter", "back", "pick pickerCA 110000004512", "wait 1000", "tap btnSmartMeter")[0];
             Assert.Contains("picker pickerMeter []: 5100234567 | 5100234568", screens);
             Assert.Contains("toast: No Data Found", Phone.Last(screens));
+        }
+
+        /// <summary>A date picked in its dialog: the picker takes focus, gets the date, then loses focus as the dialog closes.</summary>
+        static void PickDate(DatePicker picker, DateTime date)
+        {
+            var controller = (IElementController)picker;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            picker.Date = date;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
+
+        [Fact]
+        public void SmartMeterConsumptionKeepsThePickedDayAndMonthAndPreviousLeavesNextUsable()
+        {
+            Headless.Init();
+            URLS.BaseURL_Test_SmartMeter = portal.Url + "/appweb/consumerdetails.asmx/";
+            var page = new SmartPrepaidConsumptionPage("060000000038", "5100234567");
+            var factor = page.FindByName<XPicker>("picSelectFactor");
+            var day = page.FindByName<DatePicker>("pkrFromDate");
+            var month = page.FindByName<DatePicker>("pkrToDate");
+            page.FindByName<CustomRadioButton>("radioSingle").Checked = true;
+            factor.SelectedIndex = 0;
+            PickDate(day, DateTime.Today.AddDays(-3));
+            Assert.Equal(DateTime.Today.AddDays(-3), day.Date);
+            page.FindByName<CustomRadioButton>("radioMultiple").Checked = true;
+            factor.SelectedIndex = 1;
+            Assert.Equal(DateTime.Today, month.Date);
+            PickDate(month, DateTime.Today.AddMonths(-11));
+            Assert.Equal(DateTime.Today.AddMonths(-11), month.Date);
+            ((IButtonController)page.FindByName<Button>("btnPrevious")).SendClicked();
+            Assert.Equal(DateTime.Today.AddMonths(-12), month.Date);
+            Assert.True(page.FindByName<Button>("NextBtn").IsEnabled);
+            factor.SelectedIndex = 0;
+            Assert.Equal(DateTime.Today.AddMonths(-12), month.Date);
+            Assert.True(page.FindByName<Button>("NextBtn").IsEnabled);
         }
 
         [Fact]
