@@ -20,8 +20,8 @@ namespace VELTEZA
         public static string name = "";
         public static string Info;
         /// <summary>
-        /// Shared across calls: when a reply has no "#", the previous account's text stays here and
-        /// is copied into the next row.
+        /// Shared across calls: OutageInformation sets it afresh from each reply before it is copied
+        /// into that account's row.
         /// </summary>
         public static string OutInfo = "";
         public Task<string> OutageInfo1;
@@ -82,7 +82,7 @@ namespace VELTEZA
         {
             // The complaint is offered only when the text contains "no outage", in Hindi or
             // English as the app's language.
-            if (lblOutageInfo.Text.ToLower().Contains("no outage"))
+            if (!string.IsNullOrEmpty(lblOutageInfo.Text) && lblOutageInfo.Text.ToLower().Contains("no outage"))
             {
                 if (DashboardPage.Lang == "hi")
                 {
@@ -167,10 +167,9 @@ namespace VELTEZA
             string MobileNo = DependencyService.Get<IPreferences>().GetMobileNo();
             string res = await WebServices.OutageInformations(caNumber, MobileNo);
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-            if (!string.IsNullOrEmpty(res))
+            // The reply is expected to be "<prefix>#<text>"; one without "#" counts as a problem.
+            if (!string.IsNullOrEmpty(res) && res.Contains("#"))
             {
-                // The reply is expected to be "<prefix>#<text>"; with no "#" arr[1] is out of
-                // range and throws.
                 string[] arr = res.Split('#');
                 lblOutageInfo.Text = arr[1].Trim();
             }
@@ -300,10 +299,10 @@ namespace VELTEZA
         void EdtCA_TextChanged(object sender, TextChangedEventArgs e)
         {
             int maxLength = 12;
-            // Text can be null when the field is cleared, which makes Length throw.
+            // The first text is null, so a first paste over 12 goes back to "" rather than null.
             if (edtCANumber.Text.Length > maxLength)
             {
-                edtCANumber.Text = e.OldTextValue;
+                edtCANumber.Text = e.OldTextValue ?? "";
                 return;
             }
 
@@ -313,8 +312,8 @@ namespace VELTEZA
             CADetails selected = (CADetails)lstCANumber.SelectedItem;
             if (selected != null)
             {
-                // OutageInfo is empty when the reply had no "#" and no earlier account set it; the
-                // complaint is offered only when the text says there is no outage.
+                // OutageInfo is empty when the reply had no "#"; the complaint is offered only when
+                // the text says there is no outage.
                 if (selected.OutageInfo.ToLower().Contains("no outage"))
                 {
                     if (DashboardPage.Lang == "hi")
@@ -360,10 +359,11 @@ namespace VELTEZA
 
         /// <summary>
         /// Takes the text after the first "#", e.g. "1#No outage reported " gives "No outage
-        /// reported"; a reply without "#" leaves OutInfo as it was.
+        /// reported"; a reply without "#" leaves OutInfo empty.
         /// </summary>
         public async void OutageInformation(string res)
         {
+            OutInfo = "";
             if (!string.IsNullOrEmpty(res))
             {
 
@@ -414,7 +414,7 @@ namespace VELTEZA
             }
             // A complaint is sent only when the label says there is no outage; otherwise the
             // loader is just hidden and no request is made.
-            if (lblOutageInfo.Text.ToLower().Contains("no outage"))
+            if (!string.IsNullOrEmpty(lblOutageInfo.Text) && lblOutageInfo.Text.ToLower().Contains("no outage"))
             {
                 string MobileNo = DependencyService.Get<IPreferences>().GetMobileNo();
                 string res = await WebServices.NoSupply(edtCANumber.Text, MobileNo);

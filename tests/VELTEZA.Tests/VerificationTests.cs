@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Xamarin.Forms;
 using Xunit;
 
 namespace VELTEZA.Tests
@@ -66,6 +67,34 @@ namespace VELTEZA.Tests
             Assert.Contains("label lblStatus: Open", status);
             Assert.Contains("label lblType: Supply Related Complaints", status);
             Assert.Contains("label lblSubType: No Supply", status);
+        }
+
+        [Fact]
+        public void OutageFieldRefusesAFirstOverlongPasteAndTheTextAndRegisterWaitForALookup()
+        {
+            var screens = Phone.Run(portal, Phone.LoggedIn(portal), "tap btnClosePopUp", "tap btnOutageInfo", "tap lblOutageInfo",
+                "type edtCANumber 0600000000381", "type edtCANumber 060000000038", "tap btnRegNoSupply");
+            Assert.Contains("entry edtCANumber [Enter CA Number]: \n", Phone.After(screens, "type edtCANumber 0600000000381"));
+            var last = Phone.Last(screens);
+            Assert.Contains("page OutagePageNew", last);
+            Assert.DoesNotContain("loading:", last);
+            Assert.DoesNotContain("alert", last);
+        }
+
+        [Fact]
+        public void OlderOutagePagesRefuseAFirstOverlongPaste()
+        {
+            Headless.Init();
+            // Offline, OutageInfoPage opens without the phone's preferences, which this process lacks.
+            Plugin.Connectivity.CrossConnectivity.Current.NetworkOn = false;
+            var pages = new Page[] { new OutageInfoPage(), new OutageInfoCAnumberPopup() };
+            Plugin.Connectivity.CrossConnectivity.Current.NetworkOn = true;
+            foreach (var page in pages)
+            {
+                var entry = page.FindByName<Entry>("edtCANumber");
+                entry.Text = "0600000000381";
+                Assert.Equal("", entry.Text);
+            }
         }
 
         [Fact]
