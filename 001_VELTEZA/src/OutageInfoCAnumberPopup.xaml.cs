@@ -108,7 +108,7 @@ namespace VELTEZA
             if (edtCANumber.Text.Length > defaultLength)
             {
 
-                edtCANumber.Text = e.OldTextValue;
+                edtCANumber.Text = e.OldTextValue ?? "";
                 return;
             }
         }

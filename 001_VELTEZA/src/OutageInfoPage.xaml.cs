@@ -208,7 +208,7 @@ namespace VELTEZA
         {
             int maxLength = 12;
             if (edtCANumber.Text.Length > maxLength)
-                edtCANumber.Text = e.OldTextValue;
+                edtCANumber.Text = e.OldTextValue ?? "";
         }
     }
 }

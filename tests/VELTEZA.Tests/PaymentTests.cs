@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using Xamarin.Forms;
 using Xunit;
 
 namespace VELTEZA.Tests
@@ -55,6 +56,15 @@ namespace VELTEZA.Tests
             var screens = Dashboard("tap btnBillPayment", "type edtCANumber 110000007788", "tap btnNext", "row lstBillPaymentMenu 0", "back", "tap btnPaymentReceipt", "row lstPaymentReceipt 0");
             Assert.Contains("cn=109999955559&mob=9876543210&email=arif.khan@example.in", screens);
             Assert.Contains("web webView: https://www.consumer-portal.example/urlnav.aspx?un=5003&cn=109999955559", Phone.Last(screens));
+        }
+
+        [Fact]
+        public void PopupFieldRefusesAFirstOverlongPaste()
+        {
+            Headless.Init();
+            var entry = new BillPaymentInputPopup().FindByName<Entry>("edtCANumber");
+            entry.Text = "0600000000381";
+            Assert.Equal("", entry.Text);
         }
 
         [Fact]
