@@ -274,6 +274,7 @@ namespace VELTEZA
             }
             catch (Exception ex)
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
             }
         }
 
