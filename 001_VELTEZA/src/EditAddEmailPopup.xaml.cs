@@ -149,7 +149,7 @@ namespace VELTEZA
             }
             else
             {
-                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 Match match = regex.Match(edtEmail.Text);
                 if (!match.Success)
                 {

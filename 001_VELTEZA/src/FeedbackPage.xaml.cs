@@ -260,7 +260,7 @@ namespace VELTEZA
 			{
 				if (pkrFeedbackType.SelectedItem.ToString() == "App Related")
 				{
-					fdbkType = "";
+					fdbkType = "App Related";
 				}
 				else if (pkrFeedbackType.SelectedItem.ToString() == "New Connection")
 				{
@@ -592,7 +592,7 @@ namespace VELTEZA
 				return false;
 			}
 
-			var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+			var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 			var match = regex.Match(edtEmail.Text);
 			if (!match.Success)
 			{

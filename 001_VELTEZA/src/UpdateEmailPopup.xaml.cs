@@ -170,7 +170,7 @@ namespace VELTEZA
                 return false;
             }
 
-            Match match = Regex.Match(edtEmail.Text, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Match match = Regex.Match(edtEmail.Text, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             if (!match.Success)
             {
                 if (DashboardPage.Lang == "hi")

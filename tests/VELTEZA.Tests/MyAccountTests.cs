@@ -126,7 +126,7 @@ namespace VELTEZA.Tests
             using (var edited = Portal.Edited(json => json))
             {
                 var screens = Account(edited, "060000000038", "tap btnGetEbill", "tap btnStopPaper", "answer OK", "tap btnUpdateContactDetail",
-                    "type edtEmail ramesh@", "tap btnSubmit", "answer OK", "type edtEmail ramesh.kv@example.in", "tap btnSubmit")[0];
+                    "type edtEmail ramesh@", "tap btnSubmit", "answer OK", "type edtEmail ramesh.kv@mail.example.info", "tap btnSubmit")[0];
                 Assert.Contains("Paper bill stopped for CA 060000000038. E-bill will be sent to ramesh.verma@example.in", screens);
                 Assert.Contains("alert \"Alert!\": Enter valid email id", screens);
                 Assert.Contains("alert \"Alert!\": Request Registered Successfully", Phone.Last(screens));

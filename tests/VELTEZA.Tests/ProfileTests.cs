@@ -48,6 +48,18 @@ namespace VELTEZA.Tests
         }
 
         [Fact]
+        public void AppFeedbackFromAnEmailWithALongerSuffixIsThanked()
+        {
+            var data = Phone.LoggedIn(portal);
+            using (var own = Portal.Edited(json => json.Replace("ramesh.verma@example.in", "ramesh.verma@example.info")))
+            {
+                var last = Phone.Last(Phone.Run(own, data, "tap btnClosePopUp", "menu Feedback", "pick pkrCANumber 060000000038",
+                    "pick pkrFeedbackType App Related", "type edtRemarks App is slow", "tap btnStart4", "tap btnSubmit"));
+                Assert.Contains("alert \"Alert!\": Thank You For Your Feedback", last);
+            }
+        }
+
+        [Fact]
         public void FeedbackTheServerRefusesIsReportedAsWentWrong()
         {
             using (var own = Portal.Edited(json => json.Replace("\"Name\": \"Ramesh Kumar Verma\"", "\"Name\": \"\"")))
@@ -66,7 +78,7 @@ namespace VELTEZA.Tests
             {
                 var screens = Phone.Run(own, Phone.LoggedIn(own, "9123456780"), "tap btnClosePopUp", "pick pickerCA 110000007788", "menu My Profile",
                     "tap edtProfile", "tap lblAddEmail", "type edtEmail arif@khan", "tap btnSubmit", "answer OK",
-                    "type edtEmail arif.khan@gmail.com", "tap btnSubmit", "answer OK", "back", "menu My Profile");
+                    "type edtEmail arif.khan@mail.khan.info", "tap btnSubmit", "answer OK", "back", "menu My Profile");
                 var profile = Phone.After(screens, "menu My Profile");
                 Assert.Contains("label lblFirstLastName: Mohd Khan", profile);
                 Assert.Contains("label lblEmail: arif.khan@example.in", profile);
@@ -74,7 +86,7 @@ namespace VELTEZA.Tests
                 Assert.Contains("alert \"Alert!\": Enter valid email id", Phone.After(screens, "tap btnSubmit"));
                 Assert.Contains("alert \"Alert!\": Request Registered Successfully", screens);
                 Assert.DoesNotContain("page EditAddEmailPopup", Phone.After(screens, "back"));
-                Assert.Contains("label lblEmail: arif.khan@gmail.com", Phone.Last(screens));
+                Assert.Contains("label lblEmail: arif.khan@mail.khan.info", Phone.Last(screens));
             }
         }
 
