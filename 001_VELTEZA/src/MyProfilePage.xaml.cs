@@ -132,14 +132,13 @@ namespace VELTEZA
             {
                 UserDialogs.Instance.ShowLoading("Please Wait..");
             }
-            // The loading dialog is hidden on the null branch and after a successful parse. If the
-            // reply has fewer than five fields, the indexing below throws first and the dialog
-            // stays up.
+            // The loading dialog is hidden on the null branch, after a successful parse, and for a
+            // reply with fewer than five fields.
             var result = await WebServices.getCustomerDetail(Convert.ToInt64(CA));
             if (result != null)
             {
                 string[] profile = result.Split('~');
-                if (profile.Length > 0)
+                if (profile.Length > 4)
                 {
                     cprofileOBJ.MobileNo = profile[0].Trim();
                     cprofileOBJ.EmailAddress = profile[1].Trim();
@@ -150,6 +149,10 @@ namespace VELTEZA
                     // Only first and last names are shown. The middle name is stored for the edit
                     // page.
                     SetValueLables(cprofileOBJ);
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
                     UserDialogs.Instance.HideLoading();
                 }
             }
