@@ -403,8 +403,7 @@ namespace VELTEZA
             }
             if (position != null)
             {
-                // ToString uses the current culture, so the decimal separator follows the device
-                // locale.
+                // The invariant culture keeps a decimal point whatever the device locale.
                 Lat = position.Latitude.ToString(CultureInfo.InvariantCulture);
                 Lng = position.Longitude.ToString(CultureInfo.InvariantCulture);
             }
