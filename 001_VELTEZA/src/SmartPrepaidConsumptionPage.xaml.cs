@@ -1172,7 +1172,6 @@ namespace VELTEZA
                 {
                     // The month date is not moved here; the shown month is fetched.
                     counterForMonths++;
-                    var YearAdd = Convert.ToInt32(counterForMonths);
 
                     int m1 = DateTime.Now.Date.Month;
                     int m2 = pkrToDate.Date.Month;
