@@ -43,8 +43,7 @@ namespace VELTEZA
 
         private int GetAlertCount()
         {
-            var query = dbcon.Query<ClsAlerts>("select * from ClsAlerts").Count;
-            return query;
+            return dbcon.Query<ClsAlerts>("select * from ClsAlerts").Count;
         }
         private void SetUserInterface()
         {

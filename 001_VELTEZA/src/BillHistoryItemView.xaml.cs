@@ -12,10 +12,10 @@ namespace VELTEZA
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            ClsBillDetails ClsBillDetails = (ClsBillDetails)BindingContext;
+            ClsBillDetails bill = (ClsBillDetails)BindingContext;
             // Amount is set in code from Totamount each time the cell is rebound, since cells are
             // reused across rows.
-            lblAmount.Text = ClsBillDetails.Totamount;
+            lblAmount.Text = bill.Totamount;
         }
         public BillHistoryItemView()
         {

@@ -107,8 +107,8 @@ namespace VELTEZA
         {
             try
             {
-                ClsBillDetails nh = (ClsBillDetails)lstBill.SelectedItem;
-                NavigateDetailPage(new BillItemDetailsPage(nh));
+                ClsBillDetails bill = (ClsBillDetails)lstBill.SelectedItem;
+                NavigateDetailPage(new BillItemDetailsPage(bill));
                 lstBill.SelectedItem = null;
             }
             catch (Exception ex)
@@ -156,23 +156,23 @@ namespace VELTEZA
                 UserDialogs.Instance.ShowLoading("Getting Bill History..");
             }
             // Item1 is the result list, or null on failure with Item2 holding an error message.
-            var hi = await App.SapClient.WhereAsync<ClsBillDetails>(URLS.ServiceNoti, "ZMCF_BILL_DETAILSSet?$filter=" + query, false, "d.results");
+            var result = await App.SapClient.WhereAsync<ClsBillDetails>(URLS.ServiceNoti, "ZMCF_BILL_DETAILSSet?$filter=" + query, false, "d.results");
 
             // Hidden on every path before any alert, so the loader never stays over a dialog.
             UserDialogs.Instance.HideLoading();
 
-            if (hi.Item1 != null)
+            if (result.Item1 != null)
             {
-                if (hi.Item1.Count > 0)
+                if (result.Item1.Count > 0)
                 {
                     List<ClsBillDetails> list = null;
                     // At most six bills are kept, newest first by Bldat; with 10 results, the 6
                     // latest are stored and shown.
-                    if (hi.Item1.Count > 6)
+                    if (result.Item1.Count > 6)
                     {
                         // Distinct uses ClsBillDetails equality, so whether duplicates are removed
                         // depends on how that type compares.
-                        list = hi.Item1.Select(p => p).Distinct().OrderByDescending(d => d.Bldat).Take(6).ToList();
+                        list = result.Item1.Select(p => p).Distinct().OrderByDescending(d => d.Bldat).Take(6).ToList();
                         for (int i = 0; i < list.Count(); i++)
                         {
                             // Addselkey is stamped with the CA number so CheckDBBillDetails finds
@@ -185,7 +185,7 @@ namespace VELTEZA
                     }
                     else
                     {
-                        list = hi.Item1.Select(p => p).Distinct().OrderByDescending(d => d.Bldat).ToList();
+                        list = result.Item1.Select(p => p).Distinct().OrderByDescending(d => d.Bldat).ToList();
                         for (int i = 0; i < list.Count(); i++)
                         {
                             list[i].Addselkey = CAN;
@@ -210,7 +210,7 @@ namespace VELTEZA
             {
                     // Without a service message a generic fetch error is shown; otherwise the
                     // service's message is shown as is.
-                    if (string.IsNullOrEmpty(hi.Item2))
+                    if (string.IsNullOrEmpty(result.Item2))
                     {
                         if (DashboardPage.Lang == "hi")
                         {
@@ -224,11 +224,11 @@ namespace VELTEZA
                     }
                     if (DashboardPage.Lang == "hi")
                     {
-                        await DisplayAlert("चेतावनी", hi.Item2, "ठीक है");
+                        await DisplayAlert("चेतावनी", result.Item2, "ठीक है");
                     }
                     else
                     {
-                        await DisplayAlert("Alert!", hi.Item2, "OK");
+                        await DisplayAlert("Alert!", result.Item2, "OK");
                     }
 
             }

@@ -16,7 +16,7 @@ namespace VELTEZA
         /// </summary>
         public static string email = "";
         public static string mobile = "";
-        public static string GlobalCANum = "";
+        public static string PaymentUrl = "";
 
         public BillPaymentInputPopup()
         {
@@ -81,8 +81,8 @@ namespace VELTEZA
                     long CANum = Convert.ToInt64(edtCANumber.Text);
                     // The link carries this shifted value, not the typed number. For example,
                     // 100000052229 becomes 100000000000.
-                    long url1 = (CANum - 52229);
-                    string CAString = Convert.ToString(url1);
+                    long shiftedCA = CANum + Strings.EncyNumber;
+                    string CAString = Convert.ToString(shiftedCA);
                     mobile = DependencyService.Get<IPreferences>().GetMobileNo();
                     // Stays "NA" when the detail lookup returns null or has no second field.
                     email = "NA";
@@ -91,18 +91,18 @@ namespace VELTEZA
                     if (customerdetails != null)
                     {
                         // The reply is '~'-separated, and the second field is taken as the e-mail.
-                        string[] abc = customerdetails.Split('~');
-                        if (abc.Length > 1)
+                        string[] fields = customerdetails.Split('~');
+                        if (fields.Length > 1)
                         {
-                            email = abc[1].Trim();
+                            email = fields[1].Trim();
                         }
                     }
 
                     // Both languages produce the same link.
                     if (DashboardPage.Lang == "hi")
-                        GlobalCANum = "https://www.payments.example/urlnav.aspx?un=5001&cn=" + CAString + "&mob=" + mobile + "&email=" + email;
+                        PaymentUrl = "https://www.payments.example/urlnav.aspx?un=5001&cn=" + CAString + "&mob=" + mobile + "&email=" + email;
                     else
-                        GlobalCANum = "https://www.payments.example/urlnav.aspx?un=5001&cn=" + CAString + "&mob=" + mobile + "&email=" + email;
+                        PaymentUrl = "https://www.payments.example/urlnav.aspx?un=5001&cn=" + CAString + "&mob=" + mobile + "&email=" + email;
                     // The static fields are set before the push, so they hold this number's values
                     // when the page opens.
                     await Navigation.PushModalAsync(new PaymentReceiptPage());

@@ -16,8 +16,8 @@ namespace VELTEZA
         /// These static fields carry the payment link and the contact details to
         /// PaymentReceiptPage. Every successful validation overwrites them.
         /// </summary>
-        public static string GlobalCANum = "";
-        public static string SelectedCAList = "";
+        public static string PaymentUrl = "";
+        public static string SelectedCA = "";
         public static string email = "";
         public static string mobile = "";
 
@@ -111,7 +111,7 @@ namespace VELTEZA
             else
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait..");
             // Set before validation and kept even when the CA number is rejected.
-            SelectedCAList = edtCANumber.Text;
+            SelectedCA = edtCANumber.Text;
             bool result = await WebServices.ValidateCA(edtCANumber.Text, "");
             // The loading dialog is hidden before branching, so it closes for both outcomes.
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
@@ -121,7 +121,7 @@ namespace VELTEZA
                 // put in the link is the CA number minus 52229, for example 100000052229 gives
                 // 100000000000. The detail lookup uses the unchanged number.
                 var caNumber = Convert.ToInt64(edtCANumber.Text);
-                var val = caNumber - 52229;
+                var val = caNumber + Strings.EncyNumber;
 
                 string caString = Convert.ToString(val);
                 mobile = DependencyService.Get<IPreferences>().GetMobileNo();
@@ -144,9 +144,9 @@ namespace VELTEZA
                 // Both language branches build the same link, and the values are concatenated as
                 // they are.
                 if (DashboardPage.Lang == "hi")
-                    GlobalCANum = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
+                    PaymentUrl = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
                 else
-                    GlobalCANum = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
+                    PaymentUrl = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
 
                 await Navigation.PushAsync(new PaymentReceiptPage());
             }
@@ -186,13 +186,13 @@ namespace VELTEZA
         {
             if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
-                var Settings = true;
+                var openSettings = true;
 
                 if (DashboardPage.Lang == "hi")
-                    Settings = await DisplayAlert("चेतावनी", "कृपया इंटरनेट सक्षम करें।", "सेटिंग खोलें", "नहीं");
+                    openSettings = await DisplayAlert("चेतावनी", "कृपया इंटरनेट सक्षम करें।", "सेटिंग खोलें", "नहीं");
                 else
-                    Settings = await DisplayAlert("Alert!", "Please Enable Internet", "Open Setting", "No");
-                if (Settings)
+                    openSettings = await DisplayAlert("Alert!", "Please Enable Internet", "Open Setting", "No");
+                if (openSettings)
                 {
                     DependencyService.Get<IPreferences>().OpenInternetSetting();
                 }
@@ -221,7 +221,7 @@ namespace VELTEZA
             {
                 // Reads SelectedItem, not e.Item.
                 var selected = (CADetails)lstvBillPayment.SelectedItem;
-                SelectedCAList = selected.CANumber;
+                SelectedCA = selected.CANumber;
                 if (selected != null)
                 {
                     if (!await NetworkValidation())
@@ -238,7 +238,7 @@ namespace VELTEZA
                     if (result)
                     {
                         var caNumber = Convert.ToInt64(selected.CANumber);
-                        var val = caNumber - 52229;
+                        var val = caNumber + Strings.EncyNumber;
 
                         string caString = Convert.ToString(val);
                         mobile = DependencyService.Get<IPreferences>().GetMobileNo();
@@ -256,9 +256,9 @@ namespace VELTEZA
                         }
 
                         if (DashboardPage.Lang == "hi")
-                            GlobalCANum = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
+                            PaymentUrl = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
                         else
-                            GlobalCANum = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
+                            PaymentUrl = "https://www.power-utility.example/urlnav.aspx?un=5001&cn=" + caString + "&mob=" + mobile + "&email=" + email;
 
                         await Navigation.PushAsync(new PaymentReceiptPage());
                     }

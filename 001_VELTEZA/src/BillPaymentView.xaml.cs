@@ -42,25 +42,24 @@ namespace VELTEZA
 		/// </summary>
 		void LstBillPaymentMenu_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
-			// Any exception here, such as a null cano or a null selection, is swallowed and the
+			// Any exception here, such as a null paymentUrl or a null selection, is swallowed and the
 			// tap does nothing.
 			try
 			{
-				// For Bill Pay, cano is passed as the page URL unchanged. For the prepaid request,
+				// For Bill Pay, paymentUrl is passed as the page URL unchanged. For the prepaid request,
 				// every "5001" in it is replaced with "5002".
-				var cano = BillPaymentPage.GlobalCANum;
+				var paymentUrl = BillPaymentPage.PaymentUrl;
 				var billPaymentMenu = (BillPaymentMenu)lstBillPaymentMenu.SelectedItem;
                 if (DashboardPage.Lang == "hi")
                 {
                     if (billPaymentMenu.Title.Equals("बिल का भुगतान"))
                     {
                         //New Page WebViewPage (Bill Pay)
-                        var cano1 = cano;
-                        Navigation.PushAsync(new WebViewPage(cano1));//Bill Pay
+                        Navigation.PushAsync(new WebViewPage(paymentUrl));//Bill Pay
                     }
                     else if (billPaymentMenu.Title.Equals("प्रीपेड ऑनलाइन अनुरोध"))
                     {
-                        Navigation.PushAsync(new WebViewPage(cano.Replace("5001", "5002")));//Prepaid Online Request
+                        Navigation.PushAsync(new WebViewPage(paymentUrl.Replace("5001", "5002")));//Prepaid Online Request
                     }
                     else if (billPaymentMenu.Title.Equals("पै डेमन्ड नोट"))
                     {
@@ -84,8 +83,7 @@ namespace VELTEZA
                     if (billPaymentMenu.Title.Equals("BILL PAY"))
                     {
                         //New Page WebViewPage (Bill Pay)
-                        var cano1 = cano;
-                        Navigation.PushAsync(new WebViewPage(cano1));
+                        Navigation.PushAsync(new WebViewPage(paymentUrl));
                     }
                     else if (billPaymentMenu.Title.Equals("PAY DEMAND NOTE"))
                     {
@@ -97,7 +95,7 @@ namespace VELTEZA
                     }
                     else if (billPaymentMenu.Title.Equals("PREPAID ONLINE REQUEST"))
                     {
-                        Navigation.PushAsync(new WebViewPage(cano.Replace("5001", "5002")));//Prepaid Online Request
+                        Navigation.PushAsync(new WebViewPage(paymentUrl.Replace("5001", "5002")));//Prepaid Online Request
                     }
 
                     lstBillPaymentMenu.SelectedItem = null;

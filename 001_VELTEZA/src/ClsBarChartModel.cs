@@ -11,7 +11,7 @@ namespace VELTEZA
             {
                 // Keeps the text up to the second colon, e.g. "Jan: 120: kWh" gives "Jan: 120". A
                 // legend with no colon throws.
-                return (Legend.ToString().Split(':')[0] + ":" + Legend.ToString().Split(':')[1]).Trim();
+                return (Legend.Split(':')[0] + ":" + Legend.Split(':')[1]).Trim();
             }
         }
         public string Color { get; set; }

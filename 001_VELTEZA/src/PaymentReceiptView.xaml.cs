@@ -31,10 +31,10 @@ namespace VELTEZA
 
 		void LstPaymentReceipt_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
-            // SelectedCAList is converted to a 64-bit integer and 52229 is subtracted before the
+            // SelectedCA is converted to a 64-bit integer and 52229 is subtracted before the
             // result is appended to the receipt URL. For example, "100000" gives "47771".
             // Non-numeric text throws here, and nothing in this handler catches it.
-            var cano = (Convert.ToInt64(BillPaymentPage.SelectedCAList) - 52229L).ToString();
+            var cano = (Convert.ToInt64(BillPaymentPage.SelectedCA) + Strings.EncyNumber).ToString();
 			var billPaymentMenu = (BillPaymentMenu)lstPaymentReceipt.SelectedItem;
 			if (DashboardPage.Lang=="hi")
 			{
