@@ -117,8 +117,9 @@ namespace VELTEZA
         public const string ErrorLocationMsg = "Current Location Not Available";
         public const string CAnumber_NotAvail = "CA number not available";
         /// <summary>
-        /// Offset added to the numeric CA number to build the map token in GetMapThroughCA. For
-        /// example, CA "1000000" gives 1000000 + (-52229) = 947771.
+        /// Offset added to the numeric CA number (and, for the My Account portal, the mobile number)
+        /// where it goes into a link or the map token. For example, CA "1000000" gives 1000000 +
+        /// (-52229) = 947771.
         /// </summary>
         public const int EncyNumber = -52229;
         /// <summary>

@@ -136,7 +136,7 @@ namespace VELTEZA
 
                 ArrayOfString bannersList = await WebServices.GetPopupBannerList();
 
-                List<BannerPView> item1 = new List<BannerPView>();
+                List<BannerPView> banners = new List<BannerPView>();
 
                 if (bannersList != null && bannersList.@string != null && bannersList.@string.Count != 0)
                 {
@@ -149,18 +149,14 @@ namespace VELTEZA
                             // whole refresh, and the cache and date stay unchanged.
                             string[] arrayBanner = item.Split('#');
 
-                            var Ssource = arrayBanner[0];
-                            var ISource = arrayBanner[1];
-                            var Typesource = arrayBanner[2];
-
-                            item1.Add(new BannerPView { ImageSource = Ssource, ImageClick = ISource, SourceType = Typesource });
+                            banners.Add(new BannerPView { ImageSource = arrayBanner[0], ImageClick = arrayBanner[1], SourceType = arrayBanner[2] });
                         }
                     }
 
                     // Old rows are deleted only after every entry has been parsed, so a parse
                     // failure leaves the previous cache in place.
                     dbcon.DeleteAll<BannerPView>();
-                    _listOfbanner = item1;
+                    _listOfbanner = banners;
                     dbcon.InsertAll(_listOfbanner, true);
 
                     // Resetting to empty lets GetDBImage mark the freshly fetched set as "Not

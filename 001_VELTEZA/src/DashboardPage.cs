@@ -154,7 +154,7 @@ namespace VELTEZA
 
                 // The upgrade reply is expected to have seven '#' fields with "1" first. A shorter
                 // reply throws inside an async void method and is not caught.
-                if(((Object)values[0]).ToString()== "1")
+                if(values[0] == "1")
                 {
                     var flag = values[1];
                     var appName = values[2];
@@ -313,16 +313,16 @@ namespace VELTEZA
 
                     if (obj.Item1 != null)
                     {
-                        int sapVersion = 0;
-                        int appVersion = 0;
+                        int requiredMajor = 0;
+                        int requiredMinor = 0;
                         int appVersionMajor = 0;
                         int appVersionMinor = 0;
                         try
                         {
                             // Any parse failure is swallowed and leaves the remaining values at 0,
                             // so a later comparison runs against zeros.
-                            sapVersion = Convert.ToInt32(obj.Item1.VersionNo.Split('.')[0]);
-                            appVersion = 20;
+                            requiredMajor = Convert.ToInt32(obj.Item1.VersionNo.Split('.')[0]);
+                            requiredMinor = 20;
                             appVersionMajor = Convert.ToInt32(versionNumber.Split('.')[0]);
                             appVersionMinor = Convert.ToInt32(versionNumber.Split('.')[1]);
                         }
@@ -332,7 +332,7 @@ namespace VELTEZA
                         // The minor threshold is the constant 20, not the minor part of the server
                         // version. Only the server's major part is read. Example: server "4.x"
                         // prompts app "3.25" and "4.19", but not app "4.20".
-                        if (appVersionMajor < sapVersion || (appVersionMajor == sapVersion && appVersionMinor < appVersion))
+                        if (appVersionMajor < requiredMajor || (appVersionMajor == requiredMajor && appVersionMinor < requiredMinor))
                         {
                             if (obj.Item1.FlagUpdate.Equals("X"))
                             {
@@ -486,10 +486,9 @@ namespace VELTEZA
                     // Convert.ToInt64 throws on a CA with non-digits or more than 19 digits. The
                     // catch below then ends the tap silently.
                     Int64 LongCA = Convert.ToInt64(ca);
-                    // The CA sent in the URL is offset by subtracting 52229. The same offset is
-                    // applied in MyAccount_Clicked and SelfReading_Clicked and must stay the same
-                    // in all three. Example: CA 100052229 is sent as 100000000.
-                    Int64 NewCA = LongCA - 52229;
+                    // The CA sent in the URL is offset by Strings.EncyNumber, as in MyAccount_Clicked
+                    // and SelfReading_Clicked. Example: CA 100052229 is sent as 100000000.
+                    Int64 NewCA = LongCA + Strings.EncyNumber;
 
                     String caString = Convert.ToString(NewCA);
 
@@ -801,14 +800,14 @@ namespace VELTEZA
                     if (!String.IsNullOrEmpty(caNumber))
                     {
                         Int64 LongCA = Convert.ToInt64(caNumber);
-                        Int64 NewCA = LongCA - 52229;
+                        Int64 NewCA = LongCA + Strings.EncyNumber;
 
                         String caString = Convert.ToString(NewCA);
 
-                        // MasterPage.MobileNo gets the same 52229 offset as the CA. An empty or
+                        // MasterPage.MobileNo gets the same offset as the CA. An empty or
                         // non-numeric mobile throws here and is swallowed by the outer catch.
                         Int64 LongMob = Convert.ToInt64(mobile);
-                        Int64 NewMob = LongMob - 52229;
+                        Int64 NewMob = LongMob + Strings.EncyNumber;
 
                         String MobString = Convert.ToString(NewMob);
 
@@ -934,7 +933,7 @@ namespace VELTEZA
                     if (!String.IsNullOrEmpty(caNumber))
                     {
                         Int64 LongCA = Convert.ToInt64(caNumber);
-                        Int64 NewCA = LongCA - 52229;
+                        Int64 NewCA = LongCA + Strings.EncyNumber;
 
                         String caString = Convert.ToString(NewCA);
 
@@ -1242,7 +1241,6 @@ namespace VELTEZA
             String msnString = DependencyService.Get<IPreferences>().GetMobileNo();
             try
             {
-                var x = UserDialogs.Instance;
                 actLoaderAmount.IsRunning = true;
                 if (Device.RuntimePlatform == "Android")
                 {
@@ -1377,8 +1375,6 @@ namespace VELTEZA
             String msnString = DependencyService.Get<IPreferences>().GetMobileNo();
             try
             {
-                var x = UserDialogs.Instance;
-                
                 if (Device.RuntimePlatform == "iOS")
                 {
                     actLoaderAmount.IsRunning = true;
@@ -1756,23 +1752,23 @@ namespace VELTEZA
                     var versionValue = values[0].Trim();
                     var msgApp = values[1].Trim();
 
-                    int sapVersion = 0;
-                    int appVersion = 0;
+                    int requiredMajor = 0;
+                    int requiredMinor = 0;
                     int appVersionMajor = 0;
                     int appVersionMinor = 0;
 
                     try
                     {
                         // A parse failure here leaves the remaining values at 0.
-                        sapVersion = Convert.ToInt32(versionValue.Split('.')[0]);
-                        appVersion = Convert.ToInt32(versionValue.Split('.')[1]);
+                        requiredMajor = Convert.ToInt32(versionValue.Split('.')[0]);
+                        requiredMinor = Convert.ToInt32(versionValue.Split('.')[1]);
                         appVersionMajor = Convert.ToInt32(versionNumber.Split('.')[0]);
                         appVersionMinor = Convert.ToInt32(versionNumber.Split('.')[1]);
                     }
                     catch (Exception e)
                     {
                     }
-                    if (appVersionMajor < sapVersion || (appVersionMajor == sapVersion && appVersionMinor < appVersion))
+                    if (appVersionMajor < requiredMajor || (appVersionMajor == requiredMajor && appVersionMinor < requiredMinor))
                     {
                         try
                         {

@@ -66,16 +66,16 @@ namespace VELTEZA
 
         void SetUserInterface()
         {
-            // App.height is used as the width measure here; heights are one third of it minus a
-            // margin, e.g. 700 gives 233.3 - 63 = 170.3.
-            var width = App.height;//Stretch Image in Tablet
-            if (width > 600 && width < 750)
+            // Heights are one third of the screen height minus a margin, e.g. 700 gives 233.3 - 63
+            // = 170.3.
+            var height = App.height;//Stretch Image in Tablet
+            if (height > 600 && height < 750)
             {
-                myCarousel.HeightRequest = (width / 3) - (width * 0.09);
+                myCarousel.HeightRequest = (height / 3) - (height * 0.09);
             }
-            else if (width > 1000)//iPad
+            else if (height > 1000)//iPad
             {
-                myCarousel.HeightRequest = (width / 3) - (width * 0.08);
+                myCarousel.HeightRequest = (height / 3) - (height * 0.08);
             }
         }
 

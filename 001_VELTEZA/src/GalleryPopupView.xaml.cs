@@ -127,7 +127,7 @@ namespace VELTEZA
 
                 ArrayOfString bannersList = await WebServices.GetPopupBannerList();
 
-                List<BannerPView> item1 = new List<BannerPView>();
+                List<BannerPView> banners = new List<BannerPView>();
 
                 if (bannersList != null && bannersList.@string != null && bannersList.@string.Count != 0)
                 {
@@ -140,18 +140,14 @@ namespace VELTEZA
                             // untouched.
                             string[] arrayBanner = item.Split('#');
 
-                            var Ssource = arrayBanner[0];
-                            var ISource = arrayBanner[1];
-                            var Typesource = arrayBanner[2];
-
-                            item1.Add(new BannerPView { ImageSource = Ssource, ImageClick = ISource, SourceType = Typesource });
+                            banners.Add(new BannerPView { ImageSource = arrayBanner[0], ImageClick = arrayBanner[1], SourceType = arrayBanner[2] });
                         }
                     }
 
                     // This replaces the whole shared table, including rows that are not POPUP. The
                     // delete comes after parsing, so a parse failure keeps the old rows.
                     dbcon.DeleteAll<BannerPView>();
-                    _listOfbanner = item1;
+                    _listOfbanner = banners;
                     dbcon.InsertAll(_listOfbanner, true);
 
                     // Resetting to empty lets GetDBImage mark the new set as "Not Closed".

@@ -82,16 +82,16 @@ namespace VELTEZA
                 {
                     // The CA must parse as a 64-bit integer. A non-numeric or overflowing value
                     // throws, the empty catch absorbs it, and the button then does nothing.
-                    var result = Convert.ToInt64(CA) - 52229;
-                    var i = Convert.ToString(result);
+                    var result = Convert.ToInt64(CA) + Strings.EncyNumber;
+                    var caString = Convert.ToString(result);
                     if (DashboardPage.Lang == "hi")
                     {
-                        string url = URLS.InstaPayHinWebView + i;
+                        string url = URLS.InstaPayHinWebView + caString;
                         Navigation.PushModalAsync(new WebViewPage(url));
                     }
                     else
                     {
-                        string url = URLS.InstaPayWebView + i;
+                        string url = URLS.InstaPayWebView + caString;
                         Navigation.PushModalAsync(new WebViewPage(url));
 
                     }
@@ -151,13 +151,13 @@ namespace VELTEZA
         {
             if (pickerCA.Items != null)
             {
-                var currentIndex = DependencyService.Get<IPreferences>().GetCANumber();
+                var ca = DependencyService.Get<IPreferences>().GetCANumber();
                 // IndexOf matches the stored CA exactly against the picker items.
-                var Index = pickerCA.Items.IndexOf(currentIndex);
+                var index = pickerCA.Items.IndexOf(ca);
                 // The flag is reset before the index is set, but the selection handler always sets
                 // it back to Yes.
                 CurrentCallServiceDecision = ServiceCAll.NO;
-                pickerCA.SelectedIndex = Index;
+                pickerCA.SelectedIndex = index;
             }
         }
 
@@ -367,10 +367,10 @@ namespace VELTEZA
                     {
                         if (item.Contains("#"))
                         {
-                            string[] arrOutStanding = item.Split('#');
-                            if (arrOutStanding != null)
+                            string[] vals = item.Split('#');
+                            if (vals != null)
                             {
-                                Response.MeterDetails.Add(new SMeterDetails { SMNumber = arrOutStanding[0], SMname = arrOutStanding[1], Status = arrOutStanding[2] });
+                                Response.MeterDetails.Add(new SMeterDetails { SMNumber = vals[0], SMname = vals[1], Status = vals[2] });
                             }
                         }
                     }
@@ -494,10 +494,10 @@ namespace VELTEZA
 
         void SelectCA_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var CurrentEntryItem = (XPicker)sender;
-            int selectedIndex = CurrentEntryItem.SelectedIndex;
+            var picker = (XPicker)sender;
+            int selectedIndex = picker.SelectedIndex;
             // selectedIndex must be a valid index into Items; a value of -1 would throw here.
-            var CANumber = CurrentEntryItem.Items[selectedIndex];
+            var CANumber = picker.Items[selectedIndex];
             var query = dbconn.Query<CADetails>("Select * from CADetails where CANumber=?", CANumber);
             if (query != null && query.Count() > 0)
             {
@@ -535,10 +535,10 @@ namespace VELTEZA
             // CheckingDBCA also restores the BP and contract numbers into preferences from the
             // cache. It has to run even when the network is skipped.
             var hasCADetails = CheckingDBCA(CA);
-            var MeterDetails = CheckDBMeterNumber(CA);
+            var hasMeterDetails = CheckDBMeterNumber(CA);
             // The network is called only when neither the BP details nor the meters are cached for
             // this CA. If either one is cached, nothing is fetched.
-            if (!hasCADetails && !MeterDetails)
+            if (!hasCADetails && !hasMeterDetails)
             {
                 var BpQueryOptions = "ZMCF_GET_BP_FROM_CASet?$expand=NavCatoContract,NavCAtoMeter&$filter=Vkont eq '" + EscapeODataValue(CA) + "'";
                 if (DashboardPage.Lang == "hi")
@@ -656,17 +656,17 @@ namespace VELTEZA
                     // amount, due date, previous amount, email. Fewer than five fields throws, and
                     // the catch shows the not-found alert.
                     var outstandinDetails = OutstandinDetailsResults.Split('#');
-                    var ResultQuery = new ClsOutstanding();
-                    ResultQuery.CAnumber = CaNumber;
-                    ResultQuery.BillMonth = outstandinDetails[0];
-                    ResultQuery.PaybleAmount = outstandinDetails[1];
-                    ResultQuery.DueDate = outstandinDetails[2];
-                    ResultQuery.PreviousAmount = outstandinDetails[3];
-                    ResultQuery.EmailID = outstandinDetails[4];
+                    var outstanding = new ClsOutstanding();
+                    outstanding.CAnumber = CaNumber;
+                    outstanding.BillMonth = outstandinDetails[0];
+                    outstanding.PaybleAmount = outstandinDetails[1];
+                    outstanding.DueDate = outstandinDetails[2];
+                    outstanding.PreviousAmount = outstandinDetails[3];
+                    outstanding.EmailID = outstandinDetails[4];
                     // The whole table is cleared before the insert, so only the latest CA's
                     // details stay cached. Switching to another CA therefore always fetches again.
                     dbconn.DeleteAll<ClsOutstanding>();
-                    dbconn.Insert(ResultQuery);
+                    dbconn.Insert(outstanding);
                     SetBinding();
                 }
                 else

@@ -164,8 +164,8 @@ namespace VELTEZA
             {
                 return;
             }
-            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
-            Uri dd = new Uri(URLS.Smartmeter + orignalCA);
+            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Strings.EncyNumber);
+            Uri uri = new Uri(URLS.Smartmeter + orignalCA);
             Navigation.PushAsync(new WebViewPage(URLS.Smartmeter + orignalCA));
         }
         /// <summary>
@@ -177,8 +177,8 @@ namespace VELTEZA
             {
                 return;
             }
-            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
-            var url1 = new Uri(URLS.UnbillCons + orignalCA);
+            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Strings.EncyNumber);
+            var uri = new Uri(URLS.UnbillCons + orignalCA);
             Navigation.PushAsync(new WebViewPage(URLS.UnbillCons + orignalCA));
         }
         private void BtnOutage_Clicked(object sender, EventArgs e)
@@ -187,7 +187,7 @@ namespace VELTEZA
             {
                 return;
             }
-            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Convert.ToInt64(-52229));
+            string orignalCA = Convert.ToString(Convert.ToInt64(CaNumber) + Strings.EncyNumber);
             Navigation.PushAsync(new WebViewPage(URLS.MidnightDet + orignalCA));
         }
 
