@@ -361,7 +361,7 @@ namespace VELTEZA
                 }
                 await CrossMedia.Current.Initialize();
 
-                var file1 = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+                file = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
                 {
                     Directory = "Sample",
                     Name = "test.jpg",
@@ -371,7 +371,6 @@ namespace VELTEZA
 
                 // A cancelled capture returns null; ShowImage then does nothing, and any earlier
                 // photo stays in resizedPhoto.
-                file = file1;
                 ShowImage(file);
             }
             catch (Exception ex)
@@ -682,56 +681,56 @@ namespace VELTEZA
                 // next lines throw, and the outer catch says the complaint type is not available.
                 var _subPrio = _listCompSubType.Where(temp => temp.Priokx.Equals(pkrCompSubType.SelectedItem.ToString()));
 
-                var json = new ClsNotificationPayload();
-                json.PVkont = pkrCANumber.Text;
+                var noti = new ClsNotificationPayload();
+                noti.PVkont = pkrCANumber.Text;
                 // Reading, MDI, remarks and the image URL are folded into one remark string, since
                 // the payload has no separate fields for them.
                 var actualreading = string.Format("Actual Reading:{0} MDI:{1} Remarks:{2} URL:{3}", edtActualReading.Text,
                     edtMDI.Text, edtRemark.Text, imageUrl);
                 if (CurrentUploadImageDecision.Equals(UploadImageDecision.Yes))
                 {
-                    json.PRemark = actualreading;
+                    noti.PRemark = actualreading;
                 }
                 else
                 {
-                    json.PRemark = string.Format("Remarks:{0}", edtRemark.Text);
+                    noti.PRemark = string.Format("Remarks:{0}", edtRemark.Text);
                 }
 
                 // Qmart and Priok both come from the selected sub-type row, so the complaint type
                 // code sent is the one stored on that row, not the one in the type picker.
-                json.PQmart = _subPrio.FirstOrDefault().Qmart;
-                json.PPriok = _subPrio.FirstOrDefault().Priok;
-                json.PRelation = "";
-                json.PStartDate = "";
-                json.PEnddate = "";
-                json.PAddress = "";
+                noti.PQmart = _subPrio.FirstOrDefault().Qmart;
+                noti.PPriok = _subPrio.FirstOrDefault().Priok;
+                noti.PRelation = "";
+                noti.PStartDate = "";
+                noti.PEnddate = "";
+                noti.PAddress = "";
                 // These fields are sent as empty strings or zero-valued decimal text rather than
                 // left out of the JSON.
-                json.PAdvamt = "0.000";
-                json.PAklasse = "";
-                json.PError = "";
-                json.PHeadDesc = "";
-                json.PMobNumber = DependencyService.Get<IPreferences>().GetMobileNo();
-                json.PName = "";
-                json.PName1 = "";
-                json.PZzcontDemand = "0.0000000";
-                json.PWert1 = "0.0000000";
-                json.PHead = "";
-                json.PPoletype = "";
-                json.PTelNumber = "";
-                json.PTariftyp = "";
-                json.PName2 = "";
+                noti.PAdvamt = "0.000";
+                noti.PAklasse = "";
+                noti.PError = "";
+                noti.PHeadDesc = "";
+                noti.PMobNumber = DependencyService.Get<IPreferences>().GetMobileNo();
+                noti.PName = "";
+                noti.PName1 = "";
+                noti.PZzcontDemand = "0.0000000";
+                noti.PWert1 = "0.0000000";
+                noti.PHead = "";
+                noti.PPoletype = "";
+                noti.PTelNumber = "";
+                noti.PTariftyp = "";
+                noti.PName2 = "";
 
                 if (Device.OS == TargetPlatform.iOS)
                 {
-                    json.P_MODE = "iOS";
+                    noti.P_MODE = "iOS";
                 }
                 else if (Device.OS == TargetPlatform.Android)
                 {
-                    json.P_MODE = "Android";
+                    noti.P_MODE = "Android";
                 }
 
-                string createnotification = JsonConvert.SerializeObject(json);
+                string createnotification = JsonConvert.SerializeObject(noti);
 
                 if (DashboardPage.Lang.Equals("hi"))
                 {
@@ -778,7 +777,7 @@ namespace VELTEZA
                             // A numeric EReturn is read as the notification number. If the value
                             // does not parse as Int64, it is taken to be an error text, and the
                             // catch below shows it as the message instead.
-                            var number = Convert.ToInt64(res.Item1.EReturn);
+                            Convert.ToInt64(res.Item1.EReturn);
                             if (DashboardPage.Lang.Equals("hi"))
                             {
                                 await DisplayAlert("चेतावनी", "नोटिफिकेशन सफलतापूर्वक बन गई है। आपकी अधिसूचना संख्या है :" + res.Item1.EReturn,

@@ -240,13 +240,12 @@ namespace VELTEZA
 
                 // Every capture uses the same directory and file name. A null result (for example,
                 // a cancelled capture) leaves the earlier photo in resizedPhoto.
-                var tempfile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+                file = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
                 {
                     Directory = "Sample",
                     Name = "test.jpg",
 
                 });
-                file = tempfile;
                 ShowImage(file);
             }
             catch (Exception)
@@ -264,7 +263,7 @@ namespace VELTEZA
                 return;
             var stream = file.GetStream();
 
-            byte[] bytes = default(byte[]);
+            byte[] bytes;
             using (var memoryStream = new MemoryStream())
             {
                 stream.CopyTo(memoryStream);

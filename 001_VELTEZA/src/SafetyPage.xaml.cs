@@ -173,14 +173,13 @@ namespace VELTEZA
 
 
 
-                var file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
-                {
-                    PhotoSize = PhotoSize.Medium
-                });
                 // The field is overwritten even when the picker returns null, so cancelling the
                 // gallery drops the reference to the earlier file while the shown image and
                 // resizedPhoto stay.
-                this.file = file;
+                this.file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                {
+                    PhotoSize = PhotoSize.Medium
+                });
                 // A null result means the user cancelled the picker, so nothing is shown and
                 // imgCount does not change.
                 if (this.file == null)

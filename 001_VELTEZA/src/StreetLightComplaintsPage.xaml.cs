@@ -365,14 +365,13 @@ namespace VELTEZA
                     await CrossMedia.Current.Initialize();
 					// If the user cancels the capture, file is set to null and ShowImage returns
 					// without changing anything.
-					var file1 = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+					file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
 					{
 						Directory = "Sample",
 						Name = "test.jpg",
 						CompressionQuality = 50,
 						PhotoSize = PhotoSize.Medium,
 					});
-					file = file1;
 					ShowImage(file);
 				}
 				catch (Exception)
@@ -414,13 +413,12 @@ namespace VELTEZA
 
 						return;
 					}
-					var file2 = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+					// The field is overwritten even on cancel. A previous photo's bytes stay in
+					// resizedPhoto while file becomes null, so Remove then does nothing.
+					file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
 					{
 						PhotoSize = PhotoSize.Medium,
 					});
-					// The field is overwritten even on cancel. A previous photo's bytes stay in
-					// resizedPhoto while file becomes null, so Remove then does nothing.
-					file = file2;
 
 					if (file == null)
 						return;
@@ -439,17 +437,17 @@ namespace VELTEZA
 			// This reads the field file rather than the tempfile parameter. Both callers assign
 			// file before calling, so they hold the same value here.
 			var stream = file.GetStream();
-            byte[] filebytes2;
+            byte[] fileBytes;
             using (var memoryStream = new MemoryStream())
             {
                 stream.CopyTo(memoryStream);
-                filebytes2 = memoryStream.ToArray();
+                fileBytes = memoryStream.ToArray();
             }
             stream.Dispose();
             // The threshold compares the raw bytes before any resizing. 2097153 is 2 * 1024 * 1024
             // + 1, so a file of exactly 2 MiB plus one byte still passes and only larger ones are
             // rejected.
-            if (filebytes2.Length > 2097153)
+            if (fileBytes.Length > 2097153)
             {
                 if (DashboardPage.Lang == "hi")
                 {
@@ -464,7 +462,7 @@ namespace VELTEZA
             }
             if (Device.OS == TargetPlatform.iOS)
             {
-                resizedPhoto = filebytes2;
+                resizedPhoto = fileBytes;
             }
 
             else
@@ -472,7 +470,7 @@ namespace VELTEZA
                 // On Android the bytes go through the ICompress service with 230 and 300 as
                 // arguments. On iOS the bytes are kept as they are, so the size check above is the
                 // only limit there.
-                resizedPhoto = await DependencyService.Get<ICompress>().ResizeImage(filebytes2, 230, 300);
+                resizedPhoto = await DependencyService.Get<ICompress>().ResizeImage(fileBytes, 230, 300);
             }
             // GetStream has already been read to the end above, so this check only guards the
             // counter increment. imgCount drives which preview slot shows the image.
