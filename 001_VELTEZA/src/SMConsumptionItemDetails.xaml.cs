@@ -11,8 +11,8 @@ namespace VELTEZA
         /// The main row shown on the page, with the matching KVA row beside it.
         /// </summary>
         private ClsSmartMeterConsumption KWH_Object;
-        private ClsSmartMeterConsumption KVHO_bject;
-        public SMConsumptionItemDetails(ClsSmartMeterConsumption KWHObject, ClsSmartMeterConsumption obj2)
+        private ClsSmartMeterConsumption KVA_Object;
+        public SMConsumptionItemDetails(ClsSmartMeterConsumption KWHObject, ClsSmartMeterConsumption KVAObject)
         {
             InitializeComponent();
             SetUserInterface();
@@ -28,9 +28,7 @@ namespace VELTEZA
             {
                 int d = Convert.ToInt32(KWHObject.Date);
                 DateTime startDatetime = DateTime.ParseExact(d.ToString(), "yyyyMMdd", CultureInfo.InvariantCulture);
-                var date = startDatetime.Date;
-                string DateToNeed = date.ToString("dd-MM-yyyy");
-                lblDate.Text = DateToNeed;
+                lblDate.Text = startDatetime.Date.ToString("dd-MM-yyyy");
 
             }
             if (DashboardPage.Lang == "hi")
@@ -69,11 +67,10 @@ namespace VELTEZA
             }
             // Both rows are stored before the switch because each layout method reads them.
             KWH_Object = KWHObject;
-            KVHO_bject = obj2;
+            KVA_Object = KVAObject;
             // The picker code chooses which of the three layouts is shown; any other value leaves
             // all of them hidden.
-            var u = SmartPrepaidConsumptionPage._current.GetFactorPicker();
-            switch(u)
+            switch(SmartPrepaidConsumptionPage._current.GetFactorPicker())
             {
                 case "D":
                     SetInferfaceforPowerDemand();
@@ -116,7 +113,7 @@ namespace VELTEZA
             }
             lblCmpsn1.Text = KWH_Object?.Consumption;
             // The second value stays blank when no KVA row was found.
-            lblCmpsn2.Text = KVHO_bject?.Consumption;
+            lblCmpsn2.Text = KVA_Object?.Consumption;
         }
 
         private void SetInferfaceforPowerDemand()
@@ -131,7 +128,7 @@ namespace VELTEZA
                 lytHeader.TitleName = "Demand";
             }
             lblDemandCmpsn1.Text = KWH_Object?.Consumption;
-            lblDemandCmpsn2.Text = KVHO_bject?.Consumption;
+            lblDemandCmpsn2.Text = KVA_Object?.Consumption;
         }
 
         private void PopPage()

@@ -49,20 +49,20 @@ namespace VELTEZA
             // The tapped row is read from SelectedItem, which is cleared after navigating so the
             // same row can be tapped again.
             ClsSmartMeterConsumption KWH_obj = (ClsSmartMeterConsumption)lstvConsumption.SelectedItem;
-            ClsSmartMeterConsumption OBJ = null;
+            ClsSmartMeterConsumption KVA_obj = null;
             try
             {
                 // Finds the matching KVA row for the same date, time and meter; if none or several
-                // match, Single throws and OBJ stays null.
-                OBJ = (this.BindingContext as SMConsumptionVM).ConsumptionList.Single((ClsSmartMeterConsumption X) => X.Date == (KWH_obj.Date as object).ToString() && X.Time == KWH_obj.Time && X.MeterNumber == KWH_obj.MeterNumber && X.Consumption.Contains("KVA"));
+                // match, Single throws and KVA_obj stays null.
+                KVA_obj = (this.BindingContext as SMConsumptionVM).ConsumptionList.Single(X => X.Date == KWH_obj.Date.ToString() && X.Time == KWH_obj.Time && X.MeterNumber == KWH_obj.MeterNumber && X.Consumption.Contains("KVA"));
             }
 
             catch (Exception) { }
             try
             {
-                // OBJ may be null here, and the detail page copes with a missing second value
+                // KVA_obj may be null here, and the detail page copes with a missing second value
                 // through null-conditional reads.
-                NavigateDetailPage(new SMConsumptionItemDetails(KWH_obj, OBJ));
+                NavigateDetailPage(new SMConsumptionItemDetails(KWH_obj, KVA_obj));
                 lstvConsumption.SelectedItem = null;
             }
             catch (Exception) { }

@@ -33,7 +33,7 @@ namespace VELTEZA
                     }
                 // KVA rows are collapsed to zero height and no margin so only the other rows show;
                 // their values appear on the detail page instead.
-                if (item.Consumption.ToString().Contains("KVA"))
+                if (item.Consumption.Contains("KVA"))
                 {
                     View.IsVisible = false;
                     View.HeightRequest =0;

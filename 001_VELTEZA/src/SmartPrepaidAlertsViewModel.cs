@@ -54,19 +54,19 @@ namespace VELTEZA
 
             // The command parameter must be a ClsAlertsRequest. Anything else throws here and
             // lands in the catch.
-            ClsAlertsRequest obShow = (ClsAlertsRequest)obj;
+            ClsAlertsRequest request = (ClsAlertsRequest)obj;
            
             // The values are joined without encoding. For example, CaNumber "100" and MeterNumber
             // "M1" give "ca=100&meter=M1".
-            ArrayOfString obj1 =await WebServices.FetchSmartMeter("ca=" + obShow.CaNumber + "&meter=" + obShow.MeterNumber, URLS.BaseURL_Test_SmartMeter ,URLS.FetchSmartMeterAlerts);
+            ArrayOfString reply =await WebServices.FetchSmartMeter("ca=" + request.CaNumber + "&meter=" + request.MeterNumber, URLS.BaseURL_Test_SmartMeter ,URLS.FetchSmartMeterAlerts);
            
             Acr.UserDialogs.UserDialogs.Instance.HideLoading();               
 
-            if (obj1 != null)
+            if (reply != null)
                 {
                     // Entries without '#' are skipped. Results are appended to the existing
                     // collection, which nothing clears first.
-                    foreach(var n in obj1.@string)
+                    foreach(var n in reply.@string)
                     {
                         if (n.Contains("#"))
                         {

@@ -56,8 +56,7 @@ namespace VELTEZA
         {
             InitializeComponent();
 
-            var vmobj = new SmartPrepaidConsupViewModel();
-            BindingContext = vmobj;
+            BindingContext = new SmartPrepaidConsupViewModel();
 
             CaNumber = ca;
             Meter_Number = MeterNumber;
@@ -762,26 +761,25 @@ namespace VELTEZA
         }
 
         /// <summary>
-        /// Builds a local list that is never stored or drawn. The field of the same name is not
-        /// touched.
+        /// Builds a local list of sample bars that is never stored or drawn.
         /// </summary>
         private void ShowBarChart()
         {
-            var _tempBarList = new List<ClsConsumptionNew>();
+            var sampleBars = new List<ClsConsumptionNew>();
 
-            _tempBarList.Add(new ClsConsumptionNew
+            sampleBars.Add(new ClsConsumptionNew
             {
                 Adattats = new DateTime(2019, 6, 1),
                 Dummy5 = "201",
             });
 
-            _tempBarList.Add(new ClsConsumptionNew
+            sampleBars.Add(new ClsConsumptionNew
             {
                 Adattats = new DateTime(2019, 7, 1),
                 Dummy5 = "301",
             });
 
-            _tempBarList.Add(new ClsConsumptionNew
+            sampleBars.Add(new ClsConsumptionNew
             {
                 Adattats = new DateTime(2019, 8, 1),
                 Dummy5 = "100",
@@ -1123,7 +1121,7 @@ namespace VELTEZA
             {
                 if (Device.OS == TargetPlatform.iOS)
                 {
-                    picSelectFactor.BackgroundColor = Color.FromHex("#2B6EB5");
+                    picSelectFactor.BackgroundColor = Color.FromHex(Colors.DashBlue);
                 }
 
                 if (picSelectFactor.SelectedItem != null)
@@ -1192,7 +1190,6 @@ namespace VELTEZA
                 else if (lytDate.IsVisible)
                 {
                     counterForDays++;
-                    var YearAdd = Convert.ToInt32(counterForDays);
                     // The day date is not moved here. Next is disabled when the picked day is
                     // yesterday.
                     var add = pkrFromDate.Date.AddDays(1);
@@ -1262,7 +1259,6 @@ namespace VELTEZA
                         else if (lytDate.IsVisible)
                         {
                             counterForDays++;
-                            var add = Convert.ToInt32(counterForDays);
                             var addDays = pkrFromDate.Date.AddDays(1);
                             pkrFromDate.Date = addDays;
                             // Landing on yesterday disables Next instead of loading that day.
@@ -1299,8 +1295,7 @@ namespace VELTEZA
                         if (lytMonth.IsVisible)
                         {
                             counterForMonths--;
-                            var YearAdd = Convert.ToInt32(-1);
-                            pkrToDate.Date = pkrToDate.Date.AddMonths(YearAdd);
+                            pkrToDate.Date = pkrToDate.Date.AddMonths(-1);
 
                             int m1 = DateTime.Now.Date.Month;
                             int m2 = pkrToDate.Date.Month;
@@ -1322,7 +1317,6 @@ namespace VELTEZA
                         else if (lytDate.IsVisible)
                         {
                             counterForDays--;
-                            var add = Convert.ToInt32(counterForDays);
                             var addDays = pkrFromDate.Date.AddDays(-1);
                             pkrFromDate.Date = addDays;
 

@@ -149,11 +149,11 @@ namespace VELTEZA
             {
                 // Popping only works when the master-detail Detail page is a NavigationPage.
                 // Otherwise the tap does nothing.
-                NavigationPage pageName = MasterDetails.masterDetailInstatnce.Detail as NavigationPage;
+                NavigationPage navigationPage = MasterDetails.masterDetailInstatnce.Detail as NavigationPage;
 
-                if (pageName != null)
+                if (navigationPage != null)
                 {
-                    pageName.PopAsync();
+                    navigationPage.PopAsync();
                 }
             }
             catch (Exception)
