@@ -381,9 +381,9 @@ namespace VELTEZA
         /// </summary>
         void pkrMeter_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var pickerparent = (XPicker)sender;
+            var picker = (XPicker)sender;
             // A SelectedIndex of -1, as after clearing, would index out of range here.
-            string meterselected = pickerparent.Items[pickerparent.SelectedIndex];
+            string meterselected = picker.Items[picker.SelectedIndex];
             DependencyService.Get<IPreferences>().setMeterNumber(meterselected);
             GetComsumptionHistory();
         }

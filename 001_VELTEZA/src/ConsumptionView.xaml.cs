@@ -95,7 +95,7 @@ namespace VELTEZA
             string meterNumber = DependencyService.Get<IPreferences>().GetMeterNumber();
             // Distinct uses ClsConsumptionNew's own equality. Rows from Query are separate
             // objects, so reference equality does not merge identical rows.
-            var records = dbconn.Query<ClsConsumptionNew>("select * from ClsConsumptionNew where CaNumber=? and Gernr=?", caNumber, meterNumber).Select(p => (p)).Distinct().OrderBy<ClsConsumptionNew, DateTime>((d) => d.Adattats);
+            var records = dbconn.Query<ClsConsumptionNew>("select * from ClsConsumptionNew where CaNumber=? and Gernr=?", caNumber, meterNumber).Select(p => (p)).Distinct().OrderBy(d => d.Adattats);
             if (records != null)
             {
                 if (records.Count() > 0)
@@ -122,11 +122,11 @@ namespace VELTEZA
         {
             _tempBarList.Clear();
             int colorCount = 0;
-            foreach (ClsConsumptionNew array in listObj)
+            foreach (ClsConsumptionNew reading in listObj)
             {
                 string strcolor = string.Empty;
                 string labelName = string.Empty;
-                labelName = array.Adattats.ToString("MMM") + "-" + array.Adattats.ToString("yy");
+                labelName = reading.Adattats.ToString("MMM") + "-" + reading.Adattats.ToString("yy");
                 // The colours cycle blue, yellow, green by position; colorCount wraps after 12, so
                 // every reading gets one.
                 if (colorCount == 0)
@@ -185,7 +185,7 @@ namespace VELTEZA
                 {
                     Color = strcolor,
                     Legend = labelName,
-                    Value = (float)Convert.ToDouble(array.Dummy5)
+                    Value = (float)Convert.ToDouble(reading.Dummy5)
                 });
                 colorCount = (colorCount + 1) % 12;
             }

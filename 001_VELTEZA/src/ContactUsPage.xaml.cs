@@ -60,7 +60,7 @@ namespace VELTEZA
                 var navigationPage = MasterDetails.masterDetailInstatnce.Detail as NavigationPage;
                 if (navigationPage != null)
                 {
-                    var promise = navigationPage.PopAsync();
+                    navigationPage.PopAsync();
                 }
             }
             catch (Exception ex)

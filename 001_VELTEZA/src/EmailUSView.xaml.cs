@@ -15,9 +15,9 @@ namespace VELTEZA
         {
             InitializeComponent();
             SetUserInterface();
-            var tapLandline = new TapGestureRecognizer();
-            lytEmail.GestureRecognizers.Add(tapLandline);
-            tapLandline.Tapped += (d, e) =>
+            var tapEmail = new TapGestureRecognizer();
+            lytEmail.GestureRecognizers.Add(tapEmail);
+            tapEmail.Tapped += (d, e) =>
             {
                 string email = "customercare@powerutility.example";
                 Device.OpenUri(new Uri("mailto:" + email));

@@ -317,8 +317,8 @@ namespace VELTEZA
                                         this.lblAgency.Text = obj[1];
                                         this.InitialFeildsVisible();
                                         // Not awaited. GetEmployeeImage reads the ID synchronously
-                                        // before its first await, so it still gets it before line
-                                        // 324 clears the entry.
+                                        // before its first await, so it still gets it before the
+                                        // next line clears the entry.
                                         this.GetEmployeeImage();
                                         this.entryEmpId.Text = "";
                                     }
@@ -376,13 +376,12 @@ namespace VELTEZA
                         this.imgEMP.WidthRequest = 200;
                     }
 
-                    byte[] ImageFotoBase64;
                     // Malformed base64 throws a FormatException into the catch, keeping the
                     // placeholder.
-                    ImageFotoBase64 = Convert.FromBase64String(resp);
+                    byte[] imageBytes = Convert.FromBase64String(resp);
                     // The byte array is captured, so a fresh stream is made each time the image
                     // source is loaded.
-                    imgEMP.Source = ImageSource.FromStream(() => new MemoryStream(ImageFotoBase64));
+                    imgEMP.Source = ImageSource.FromStream(() => new MemoryStream(imageBytes));
                     empNu = empId;
                 }
           
@@ -411,8 +410,8 @@ namespace VELTEZA
             {
                 // Maximum ID length. Longer input is reverted to the previous text rather than
                 // truncated.
-                int otpLength = 10;
-                if (this.entryEmpId.Text.Length > otpLength)
+                int maxEmpIdLength = 10;
+                if (this.entryEmpId.Text.Length > maxEmpIdLength)
                 {
                     // Setting Text raises this handler again with the shorter value, which passes
                     // the check and stops.

@@ -340,7 +340,7 @@ namespace VELTEZA
 			// The second submission runs only when the first call returns exactly "TRUE".
 			if (res == "TRUE")
 			{
-				var response = await WebServices.Submit_Feedback_To_Anubhav(edtName.Text, MobileNo, canumber, edtRemarks.Text, edtAddress.Text, email, fdbkType, Feedback);
+				await WebServices.Submit_Feedback_To_Anubhav(edtName.Text, MobileNo, canumber, edtRemarks.Text, edtAddress.Text, email, fdbkType, Feedback);
 			}
 			UserDialogs.Instance.HideLoading();
 			// The message shown depends only on the first call's result. Null or empty counts as

@@ -32,7 +32,7 @@ namespace VELTEZA
                 var navigationPage = MasterDetails.masterDetailInstatnce.Detail as NavigationPage;
                 if (navigationPage != null)
                 {
-                    var promise = navigationPage.PopAsync();
+                    navigationPage.PopAsync();
                 }
             }
             catch (Exception ex)

@@ -29,7 +29,7 @@ namespace VELTEZA
         {
             set
             {
-                this.imgTitle.Source = (ImageSource)value;
+                this.imgTitle.Source = value;
             }
 
         }

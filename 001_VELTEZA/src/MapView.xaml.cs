@@ -23,9 +23,6 @@ namespace VELTEZA
             InitializeComponent();
 
             CurrentInstance = this;
-
-            double height = App.height;
-
         }
 
         public void GetMapView()

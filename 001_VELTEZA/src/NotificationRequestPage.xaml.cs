@@ -83,11 +83,11 @@ namespace VELTEZA
                     // no alert.
                     if (splitArray[0].Equals("Valid"))
                     {
-                        string securityType = splitArray[1];
-                        string securitySubType = splitArray[2];
+                        string notificationType = splitArray[1];
+                        string notificationSubType = splitArray[2];
                         // An empty type or subtype is shown as "NA". The status is shown exactly
                         // as returned.
-                        if (!string.IsNullOrEmpty(securityType))
+                        if (!string.IsNullOrEmpty(notificationType))
                         {
                             lblType.Text = splitArray[1];
                         }
@@ -95,7 +95,7 @@ namespace VELTEZA
                         {
                             lblType.Text = "NA";
                         }
-                        if (!string.IsNullOrEmpty(securitySubType))
+                        if (!string.IsNullOrEmpty(notificationSubType))
                         {
                             lblSubType.Text = splitArray[2];
                         }

@@ -32,9 +32,9 @@ namespace VELTEZA
             if (Device.OS == TargetPlatform.iOS)
             {
                 ToolbarView.Current._backImage.IsVisible = true;
-                var _BillDetailsPageGesture = new TapGestureRecognizer();
+                var tapGestureRecognizer = new TapGestureRecognizer();
 
-                _BillDetailsPageGesture.Tapped += (d, e) =>
+                tapGestureRecognizer.Tapped += (d, e) =>
                 {
                     PopPage();
                     Strings.BackPage = string.Empty;
@@ -42,7 +42,7 @@ namespace VELTEZA
 
                 // The back image is shared; clearing first leaves only this page's handler.
                 ToolbarView.Current._backImage.GestureRecognizers.Clear();
-                ToolbarView.Current._backImage.GestureRecognizers.Add(_BillDetailsPageGesture);
+                ToolbarView.Current._backImage.GestureRecognizers.Add(tapGestureRecognizer);
 
             }
         }
@@ -53,10 +53,10 @@ namespace VELTEZA
             {
                 // If Detail is not a NavigationPage, nothing is popped; exceptions from the pop
                 // are ignored.
-                var masterPage = MasterDetails.masterDetailInstatnce.Detail as NavigationPage;
-                if (masterPage != null)
+                var navigationPage = MasterDetails.masterDetailInstatnce.Detail as NavigationPage;
+                if (navigationPage != null)
                 {
-                    masterPage.PopAsync();
+                    navigationPage.PopAsync();
                 }
 
             }

@@ -184,14 +184,14 @@ namespace VELTEZA
 
                 // Reading the IMEI can fail on some devices. The request then goes ahead with an
                 // empty IMEI.
-                var imei1 = string.Empty;
+                var imei = string.Empty;
                 try
                 {
-                    imei1 = DependencyService.Get<IDeviceImei>().GetIMEI();
+                    imei = DependencyService.Get<IDeviceImei>().GetIMEI();
                 }
                 catch (Exception ex)
                 {
-                    imei1 = string.Empty;
+                    imei = string.Empty;
                 }
 
                 if (DashboardPage.Lang == "hi")
@@ -203,7 +203,7 @@ namespace VELTEZA
                     UserDialogs.Instance.ShowLoading("Please Wait..");
                 }
 
-                var ResponseResult = await WebServices.GenerateOtp(entryPhoneNumber.Text, imei1);
+                var ResponseResult = await WebServices.GenerateOtp(entryPhoneNumber.Text, imei);
                 UserDialogs.Instance.HideLoading();
 
                 if (ResponseResult.Item1)

@@ -72,13 +72,13 @@ namespace VELTEZA
 
             // Tapping the outage text offers a no-supply complaint for the number typed in
             // edtCANumber.
-            TapGestureRecognizer myEditEmailTapGestureRecog = new TapGestureRecognizer();
-            lblOutageInfo.GestureRecognizers.Add(myEditEmailTapGestureRecog);
-            myEditEmailTapGestureRecog.Tapped += AddEditEmailTap_Tapped;
+            TapGestureRecognizer outageInfoTap = new TapGestureRecognizer();
+            lblOutageInfo.GestureRecognizers.Add(outageInfoTap);
+            outageInfoTap.Tapped += OutageInfoTap_Tapped;
 
         }
 
-        async void AddEditEmailTap_Tapped(object sender, EventArgs e)
+        async void OutageInfoTap_Tapped(object sender, EventArgs e)
         {
             // The complaint is offered only when the text contains "no outage", in Hindi or
             // English as the app's language.
@@ -94,8 +94,7 @@ namespace VELTEZA
                         Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                         if (!string.IsNullOrEmpty(res))
                         {
-                            string res2 = res;
-                            await DisplayAlert("चेतावनी", res2, "ठीक है");
+                            await DisplayAlert("चेतावनी", res, "ठीक है");
                         }
                     }
                 }
@@ -109,8 +108,7 @@ namespace VELTEZA
                         Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                         if (!string.IsNullOrEmpty(res))
                         {
-                            string res2 = res;
-                            await DisplayAlert("Alert!", res2, "OK");
+                            await DisplayAlert("Alert!", res, "OK");
                         }
                     }
                 }
@@ -129,7 +127,7 @@ namespace VELTEZA
             {
                 ca = (v.CANumber);
                 name = v.Name;
-                object res = await WebServices.OutageInformations(ca, MobileNo);
+                string res = await WebServices.OutageInformations(ca, MobileNo);
                 // Throws if the service returns null; only OutageInformation deals with an empty
                 // reply.
                 string resString = res.ToString();
@@ -326,8 +324,7 @@ namespace VELTEZA
                             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                             if (!string.IsNullOrEmpty(res))
                             {
-                                string res2 = res;
-                                await DisplayAlert("चेतावनी", res2, "ठीक है");
+                                await DisplayAlert("चेतावनी", res, "ठीक है");
                             }
 
                         }
@@ -342,8 +339,7 @@ namespace VELTEZA
                             Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                             if (!string.IsNullOrEmpty(res))
                             {
-                                string res2 = res;
-                                await DisplayAlert("Alert!", res2, "OK");
+                                await DisplayAlert("Alert!", res, "OK");
                             }
 
                         }

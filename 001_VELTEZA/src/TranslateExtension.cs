@@ -46,9 +46,7 @@ namespace VELTEZA
 
             // A missing translation falls back to the key itself, so the screen shows the key
             // rather than nothing.
-            var translation = resmgr.GetString(Text, ci) ?? Text;
-
-            return translation;
+            return resmgr.GetString(Text, ci) ?? Text;
         }
     }
 }

@@ -12,11 +12,11 @@ namespace VELTEZA
         {
             InitializeComponent();
             SetUserInterface();
-            var tapLandline = new TapGestureRecognizer();
-            lytWebsite.GestureRecognizers.Add(tapLandline);
+            var tapWebsite = new TapGestureRecognizer();
+            lytWebsite.GestureRecognizers.Add(tapWebsite);
             // The Hindi site is served on port 81 and the English one on the default port, so the
             // URL depends on DashboardPage.Lang at tap time.
-            tapLandline.Tapped += (d, e) =>
+            tapWebsite.Tapped += (d, e) =>
             {
                 if (DashboardPage.Lang == "hi")
                 {

@@ -108,9 +108,9 @@ namespace VELTEZA
                 {
                     ToolbarView.Current._backImage.IsVisible = true;
 
-                    var _FilePageGesture = new TapGestureRecognizer();
+                    var tapGestureRecognizer = new TapGestureRecognizer();
 
-                    _FilePageGesture.Tapped += (d, e) =>
+                    tapGestureRecognizer.Tapped += (d, e) =>
                     {
                     if (webView.CanGoBack)
                     {
@@ -125,7 +125,7 @@ namespace VELTEZA
                     // The toolbar back image is shared between pages; clearing first leaves only
                     // this page's tap handler attached.
                     ToolbarView.Current._backImage.GestureRecognizers.Clear();
-                    ToolbarView.Current._backImage.GestureRecognizers.Add(_FilePageGesture);
+                    ToolbarView.Current._backImage.GestureRecognizers.Add(tapGestureRecognizer);
                 }
                 // On Android the image is hidden, and its handler closes the page with
                 // PopModalAsync instead of PopAsync.
@@ -133,9 +133,9 @@ namespace VELTEZA
                 {
                     ToolbarView.Current._backImage.IsVisible = false;
 
-                    var _FilePageGesture = new TapGestureRecognizer();
+                    var tapGestureRecognizer = new TapGestureRecognizer();
 
-                    _FilePageGesture.Tapped += (d, e) =>
+                    tapGestureRecognizer.Tapped += (d, e) =>
                    {
                        if (webView.CanGoBack)
                            {
@@ -147,7 +147,7 @@ namespace VELTEZA
                        }                      
                    };
                     ToolbarView.Current._backImage.GestureRecognizers.Clear();
-                    ToolbarView.Current._backImage.GestureRecognizers.Add(_FilePageGesture);
+                    ToolbarView.Current._backImage.GestureRecognizers.Add(tapGestureRecognizer);
 
                 }
         }

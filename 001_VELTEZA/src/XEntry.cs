@@ -89,20 +89,20 @@ namespace VELTEZA
         /// <summary>
         /// Backing store for drawableValue, kept in a field rather than in DrawableClickProperty.
         /// </summary>
-        int temp;
+        int _drawableValue;
         public event EventHandler<int> drawableClick;
         //Setting the value raises the drawableClick event
         public int drawableValue
         {
             get
             {
-                return temp;
+                return _drawableValue;
             }
             set
             {
                 // Stored before raising, so handlers reading drawableValue see the new value.
                 // Assigning the same value again still raises the event.
-                temp = value;
+                _drawableValue = value;
                 // Without subscribers the value is only stored.
                 if (drawableClick != null)
                     drawableClick(this, value);
