@@ -5,7 +5,6 @@ using Android.Widget;
 using Android.Content;
 using VELTEZA.Droid;
 using Android.Graphics;
-using ComponentPicker = Xamarin.Forms.Picker;
 [assembly: ExportRenderer(typeof(VELTEZA.XPicker), typeof(XPickerRendrer))]
 namespace VELTEZA.Droid
 {
@@ -15,7 +14,7 @@ namespace VELTEZA.Droid
     /// </summary>
     public class XPickerRendrer : PickerRenderer
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<ComponentPicker> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Picker> e)
         {
             base.OnElementChanged(e);
 
@@ -73,19 +72,19 @@ namespace VELTEZA.Droid
                 if (element.LeftIconSource != null)
                 {
                     string img = element.LeftIconSource;
-                    Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                    Android.Graphics.Drawables.Drawable icon = ResourceManager.GetDrawable(this.Resources, img);
                     // GetCompoundDrawables returns left, top, right, bottom. Only the left slot is
                     // replaced and the other three are kept.
                     Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
-                    Control.SetCompoundDrawablesWithIntrinsicBounds(progress, drawables[1], drawables[2], drawables[3]);
+                    Control.SetCompoundDrawablesWithIntrinsicBounds(icon, drawables[1], drawables[2], drawables[3]);
 
                 }
                 if (element.RightIconSource != null)
                 {
                     string img = element.RightIconSource;
-                    Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                    Android.Graphics.Drawables.Drawable icon = ResourceManager.GetDrawable(this.Resources, img);
                     Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
-                    Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], progress, drawables[3]);
+                    Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], icon, drawables[3]);
                 }
                 if (element.Placeholder != null)
                 {
