@@ -16,8 +16,8 @@ namespace VELTEZA.Droid
             var rotation = windowManager.DefaultDisplay.Rotation;
             // This is true for 90 or 270 degrees. The result maps 0 and 180 to Portrait and 90 and
             // 270 to Landscape, measured from the device's natural orientation.
-            var isPortrait = rotation == SurfaceOrientation.Rotation90 || rotation == SurfaceOrientation.Rotation270;
-            if (!isPortrait)
+            var isLandscape = rotation == SurfaceOrientation.Rotation90 || rotation == SurfaceOrientation.Rotation270;
+            if (!isLandscape)
             {
                 return DeviceOrientations.Portrait;
             }

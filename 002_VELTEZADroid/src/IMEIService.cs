@@ -15,8 +15,7 @@ namespace VELTEZA.Droid
                 TelephonyManager manager = (TelephonyManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.TelephonyService);
                 // DeviceId needs phone-state permission and may throw or return null. Any
                 // exception gives an empty string.
-                var imei = manager.DeviceId;  // for IMEI of Sim/GSM/UMTS devices. Uses IMEI if availablE
-                return imei;
+                return manager.DeviceId;  // for IMEI of Sim/GSM/UMTS devices. Uses IMEI if availablE
             }
             catch (Exception)
             {

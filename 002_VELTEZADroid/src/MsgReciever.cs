@@ -32,9 +32,9 @@ namespace VELTEZA.Droid
             TextMessge data = null;
             try
             {
-                var alp = intent.GetStringExtra("message");
+                var message = intent.GetStringExtra("message");
                 // from other service
-                if (string.IsNullOrEmpty(alp))
+                if (string.IsNullOrEmpty(message))
                 {
                     data = new TextMessge();
                     var Title = intent.GetStringExtra("gcm.notification.title");
@@ -50,7 +50,7 @@ namespace VELTEZA.Droid
                 }
                 else
                 {
-                    data = new TextMessge { contentTitle = "IXVERA-Connect", message = alp };
+                    data = new TextMessge { contentTitle = "IXVERA-Connect", message = message };
                 }
                 //save notification
 

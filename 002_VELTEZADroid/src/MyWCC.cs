@@ -78,7 +78,7 @@ namespace VELTEZA.Droid
                         return;
                     // A cancelled or empty pick still passes null so the upload request is
                     // answered.
-                    Java.Lang.Object result = data == null || (int)resultCode != (int)Result.Ok ? null : data.Data;
+                    Java.Lang.Object result = data == null || resultCode != Result.Ok ? null : data.Data;
                     mUploadMessage.OnReceiveValue(result);
                     mUploadMessage = null;
                 }
@@ -98,11 +98,10 @@ namespace VELTEZA.Droid
                 {
                     if (mUploadMessage == null)
                         return;
-                    IValueCallback rr = mUploadMessage;
                     // ParseResult yields the picked URIs, or null when the result is not OK, so a
                     // cancel still answers the page.
                     Java.Lang.Object[] result = FileChooserParams.ParseResult((int)resultCode, data);
-                    rr.OnReceiveValue(result);
+                    mUploadMessage.OnReceiveValue(result);
                     // Clearing the field makes any later result with this request code return
                     // early at the null check.
                     mUploadMessage = null;

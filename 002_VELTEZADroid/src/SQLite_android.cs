@@ -30,15 +30,13 @@ namespace VELTEZA.Droid
         /// </summary>
         public async void getData()
         {
-            string _DBFileName = "IXVERA.db3";
-            DBFileName = _DBFileName;
+            DBFileName = "IXVERA.db3";
         }
 
         public SQLiteConnection GetConnection()
         {
             try
             {
-                string _DBName = "";
                 string _DB = DependencyService.Get<IPreferences>().GetDB();
                 // On first run no name is stored, so the fixed name is saved. Later launches reuse
                 // the stored name. Split keeps only the text before the first '#', so
@@ -52,12 +50,11 @@ namespace VELTEZA.Droid
                         DependencyService.Get<IPreferences>().SetDB(_DB);
                     }
                 }
-                _DBName = _DB;
 
                 // Personal maps to the app's private files directory.
                 var path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-                var dbpath = Path.Combine(path, _DBName);
+                var dbpath = Path.Combine(path, _DB);
 
                 Conn = new SQLiteConnection(dbpath);
 

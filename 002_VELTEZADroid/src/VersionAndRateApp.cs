@@ -60,8 +60,7 @@ namespace VELTEZA.Droid
         public string VersionNumber()
         {
             var context = MainActivity.current.ApplicationContext;
-            var version = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
-            return version;
+            return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
         }
     }
 }

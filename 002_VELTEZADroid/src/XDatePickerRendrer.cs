@@ -46,11 +46,11 @@ namespace VELTEZA.Droid
                 {
                     string img = element.RightIconSource;
                     img = img.Replace(".png", "");
-                    Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                    Android.Graphics.Drawables.Drawable icon = ResourceManager.GetDrawable(this.Resources, img);
                     Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
                     // The icon goes in the right slot (index 2) and the other three slots are
                     // kept.
-                    Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], progress, drawables[3]);
+                    Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], icon, drawables[3]);
                 }
             }
 
@@ -61,9 +61,9 @@ namespace VELTEZA.Droid
             {
                 string img = element.RightIconSource;
                 img = img?.Replace(".png", "");
-                Android.Graphics.Drawables.Drawable progress = img == null ? null : ResourceManager.GetDrawable(this.Resources, img);
+                Android.Graphics.Drawables.Drawable icon = img == null ? null : ResourceManager.GetDrawable(this.Resources, img);
                 Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
-                Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], progress, drawables[3]);
+                Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], icon, drawables[3]);
             }
             if (e.PropertyName == XEntry.BackgroundSourceProperty.PropertyName)
             {

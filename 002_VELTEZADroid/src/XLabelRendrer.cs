@@ -30,12 +30,12 @@ namespace VELTEZA.Droid
                 if (element.LeftIconSource != null)
                 {
                     string img = element.LeftIconSource;
-                    Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                    Android.Graphics.Drawables.Drawable icon = ResourceManager.GetDrawable(this.Resources, img);
                     Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
                     // This replaces all padding with only 10 px at the bottom. It happens only
                     // when a left icon is present on the first pass.
                     Control.SetPadding(0, 0, 0, 10);
-                    Control.SetCompoundDrawablesWithIntrinsicBounds(progress, drawables[1], drawables[2], drawables[3]);
+                    Control.SetCompoundDrawablesWithIntrinsicBounds(icon, drawables[1], drawables[2], drawables[3]);
 
                 }
             }
@@ -43,9 +43,9 @@ namespace VELTEZA.Droid
             if (e.PropertyName == XEntry.LeftIconSourceProperty.PropertyName)
             {
                 string img = element.LeftIconSource;
-                Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                Android.Graphics.Drawables.Drawable icon = ResourceManager.GetDrawable(this.Resources, img);
                 Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
-                Control.SetCompoundDrawablesWithIntrinsicBounds(progress, drawables[1], drawables[2], drawables[3]);
+                Control.SetCompoundDrawablesWithIntrinsicBounds(icon, drawables[1], drawables[2], drawables[3]);
             }
         }
     }

@@ -31,10 +31,10 @@ namespace VELTEZA.Droid
                     // 10 px left and 30 px right, in raw pixels. Top and bottom are set to 0.
                     Control.SetPadding(10, 0, 30, 0);
                     string img = element.RightIconSource;
-                    Android.Graphics.Drawables.Drawable progress = ResourceManager.GetDrawable(this.Resources, img);
+                    Android.Graphics.Drawables.Drawable icon = ResourceManager.GetDrawable(this.Resources, img);
                     Android.Graphics.Drawables.Drawable[] drawables = Control.GetCompoundDrawables();
                     // The icon goes in the right slot and the other three slots are kept.
-                    Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], progress, drawables[3]);
+                    Control.SetCompoundDrawablesWithIntrinsicBounds(drawables[0], drawables[1], icon, drawables[3]);
 
                 }
             }
