@@ -37,7 +37,7 @@ namespace VELTEZA.Droid
 
             Control.SetBackgroundResource(Resource.Drawable.input_login_pink);
             // Background Color
-            Control.SetBackgroundColor(Android.Graphics.Color.ParseColor("#2B6EB5"));
+            Control.SetBackgroundColor(Android.Graphics.Color.ParseColor(Colors.DashBlue));
             // Padding is applied last, at 20 px on every side. OnElementPropertyChanged starts
             // again from these same defaults.
             Control.SetPadding(left, top, right, bottom);
