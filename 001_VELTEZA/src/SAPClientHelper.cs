@@ -95,27 +95,27 @@ namespace VELTEZA
                     HttpContent content = new StringContent(payload);
                     content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
 
-                    HttpResponseMessage orderResponse = await client.PostAsync(finalURI, content).ConfigureAwait(false);
+                    HttpResponseMessage postResponse = await client.PostAsync(finalURI, content).ConfigureAwait(false);
 
-                    string result = await orderResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    if (orderResponse.StatusCode == System.Net.HttpStatusCode.BadRequest)
+                    string result = await postResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    if (postResponse.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
                         result = result.Remove(0, 11);
                         var obj = JObject.Parse(result);
                         var message = obj.SelectToken("error.message.value").ToString();
                         return new Tuple<T, string>(default(T), message);
                     }
-                    else if (orderResponse.StatusCode == System.Net.HttpStatusCode.Forbidden)
+                    else if (postResponse.StatusCode == System.Net.HttpStatusCode.Forbidden)
                     {
                         return new Tuple<T, string>(default(T), result);
                     }
-                    else if (orderResponse.StatusCode == System.Net.HttpStatusCode.Created)
+                    else if (postResponse.StatusCode == System.Net.HttpStatusCode.Created)
                     {
                         var obj = JObject.Parse(result);
                         var jtoken = obj.SelectToken(parsingNode);
                         return new Tuple<T, string>(JsonConvert.DeserializeObject<T>(jtoken.ToString()), "Success");
                     }
-                    else if (orderResponse.StatusCode == System.Net.HttpStatusCode.NoContent)
+                    else if (postResponse.StatusCode == System.Net.HttpStatusCode.NoContent)
                     {
                         return new Tuple<T, string>(default(T), "Success");
                     }
@@ -226,7 +226,7 @@ namespace VELTEZA
                 throw new Exception("Please initialize SapClient by calling Create method");
             }
 
-            string IBMurl = string.Format("{0}/odata/applications/latest/{1}/Connections", HostName, ApplicationName);
+            string connectionsUrl = string.Format("{0}/odata/applications/latest/{1}/Connections", HostName, ApplicationName);
             try
             {
                 using (HttpClient client = new HttpClient())
@@ -249,7 +249,7 @@ namespace VELTEZA
                     content.Headers.ContentType = MediaTypeHeaderValue.Parse(
                         "application/xml");
 
-                    var response = await client.PostAsync(IBMurl, content);
+                    var response = await client.PostAsync(connectionsUrl, content);
                     if (!response.IsSuccessStatusCode) return false;
 
                     //update variables.
